@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Obtanix.Milero
+{
+	public class OrientatedPrefabSelector : MonoBehaviour
+	{
+		[SerializeField]
+		private GameObject portrait;
+
+		[SerializeField]
+		private GameObject landscape;
+
+		public T Instantiate<T>() where T : UnityEngine.Object
+		{
+			// Strictly wider than tall picks landscape; a square screen gets portrait.
+			bool flag = (float)Screen.width / (float)Screen.height > 1f;
+			// Throws if the chosen prefab lacks a component of type T.
+			return UnityEngine.Object.Instantiate<GameObject>((!flag) ? portrait : landscape).GetComponent<T>();
+		}
+	}
+}

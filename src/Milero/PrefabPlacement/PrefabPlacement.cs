@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using LitJson;
+
+namespace Obtanix.Milero.PrefabPlacement {
+	[Serializable]
+	public class PrefabPlacement {
+		[SerializeField] private PrefabPlacementRoot[] roots;
+
+		public PrefabPlacement(IEnumerable<PrefabPlacementRoot> roots) {
+			this.roots = roots.ToArray();
+		}
+
+		public PrefabPlacement(JsonData json) {
+			// Reads each child of the JSON node as a root.
+			roots = json.OfType<JsonData>().Select(x => new PrefabPlacementRoot(x)).ToArray();
+		}
+
+		public PrefabPlacementRoot[] Roots { get { return roots; } }
+
+		/// <summary>
+		/// Writes the roots inside an object under "Roots".
+		/// </summary>
+		public void WriteJson(JsonWriter writer) {
+			writer.WriteObjectStart();
+
+			writer.WritePropertyName("Roots");
+			writer.WriteArrayStart();
+			foreach (PrefabPlacementRoot pp in Roots)
+				pp.WriteJson(writer);
+			writer.WriteArrayEnd();
+
+			writer.WriteObjectEnd();
+		}
+	}
+}

@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Linq;
+using UniRx;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Obtanix.Milero.Scenes.Main.UI
+{
+	public class LocationObjectLayout : UIBehaviour
+	{
+		/// <summary>
+		/// Works out which objects are hidden by overlap. The pair check runs off the main thread,
+		/// and its results are applied back on it.
+		/// </summary>
+		private class LocationObjectVisibilityUpdater
+		{
+			private struct ObjectDescription
+			{
+				public bool Visible { get; set; }
+
+				public Rect Rect { get; set; }
+
+				public bool ShouldShowIfOverlapped { get; set; }
+			}
+
+			private List<ILocationObject> list = new List<ILocationObject>();
+
+			private ObjectDescription[] descriptionBuffer = new ObjectDescription[0];
+
+			private IObservable<Unit> currentStream;
+
+			public void Set(IEnumerable<ILocationObject> source)
+			{
+				Clear();
+				list.AddRange(source);
+				// Sorted by descending priority, so a higher-priority object wins an overlap
+				// against anything after it.
+				list.Sort((ILocationObject x1, ILocationObject x2) => x2.Priority.CompareTo(x1.Priority));
+				descriptionBuffer = new ObjectDescription[list.Count()];
+			}
+
+			public void Clear()
+			{
+				list.Clear();
+			}
+
+			public void Update()
+			{
+				// Only one pass runs at a time. Frames that come while a pass is pending skip it.
+				if (currentStream == null)
+				{
+					PreUpdate();
+					currentStream = Observable.Start(delegate
+					{
+						UpdateVisibleBuffer();
+					}).ObserveOnMainThread().Do(delegate
+					{
+						PostUpdate();
+						currentStream = null;
+					})
+						.Select((Unit x) => Unit.Default);
+					currentStream.Subscribe();
+				}
+			}
+
+			/// <summary>
+			/// Rects and flags are copied on the main thread, because the worker thread should not
+			/// touch Unity objects.
+			/// </summary>
+			private void PreUpdate()
+			{
+				for (int i = 0; i < list.Count(); i++)
+				{
+					descriptionBuffer[i] = new ObjectDescription
+					{
+						Rect = list[i].MapRect,
+						Visible = true,
+						ShouldShowIfOverlapped = list[i].ShouldShowIfOverlapped
+					};
+				}
+			}
+
+			private void UpdateVisibleBuffer()
+			{
+				List<ILocationObject> list = this.list;
+				for (int i = 0; i < list.Count() - 1; i++)
+				{
+					ObjectDescription objectDescription = descriptionBuffer[i];
+					for (int j = i + 1; j < list.Count(); j++)
+					{
+						ObjectDescription objectDescription2 = descriptionBuffer[j];
+						// A hidden object still hides others later in the list, unless they ask to
+						// stay visible when overlapped.
+						if (!objectDescription.Visible && objectDescription2.ShouldShowIfOverlapped)
+						{
+							continue;
+						}
+						if (!objectDescription2.Visible)
+						{
+							continue;
+						}
+						if (objectDescription.Rect.Overlaps(objectDescription2.Rect))
+						{
+							objectDescription2.Visible = false;
+						}
+						// The struct is a copy, so the change is written back to the buffer.
+						descriptionBuffer[j] = objectDescription2;
+					}
+				}
+			}
+
+			private void PostUpdate()
+			{
+				for (int i = 0; i < list.Count(); i++)
+				{
+					list[i].Visible = descriptionBuffer[i].Visible;
+				}
+			}
+		}
+
+		private readonly LocationObjectVisibilityUpdater visibilityUpdater = new LocationObjectVisibilityUpdater();
+
+		[SerializeField]
+		private Camera worldCamera;
+
+		[SerializeField]
+		private Camera uiCamera;
+
+		private readonly List<ILocationObject> locationObjects = new List<ILocationObject>();
+
+		private IEnumerable<ILocationObject> LocationObjects => locationObjects;
+
+		private void Update()
+		{
+			visibilityUpdater.Update();
+			UpdatePositions();
+		}
+
+		private void UpdatePositions()
+		{
+			foreach (ILocationObject locationObject in LocationObjects)
+			{
+				// World position goes to screen through the map camera, then into the UI camera's
+				// world space. The UI z is kept so depth order does not change.
+				Vector3 worldPosition = worldCamera.WorldToScreenPoint(locationObject.LocationWorldPosition);
+				worldPosition = uiCamera.ScreenToWorldPoint(worldPosition);
+				worldPosition.z = locationObject.LocationUIPosition.z;
+				locationObject.LocationUIPosition = worldPosition;
+			}
+		}
+
+		public void Clear()
+		{
+			locationObjects.Clear();
+			visibilityUpdater.Clear();
+		}
+
+		public void AddRange(IEnumerable<ILocationObject> locationObjects)
+		{
+			this.locationObjects.AddRange(locationObjects);
+		}
+
+		/// <summary>
+		/// Positions are placed once before the visibility set is built, so the first rects are
+		/// already laid out.
+		/// </summary>
+		public void Deploy()
+		{
+			Update();
+			visibilityUpdater.Clear();
+			visibilityUpdater.Set(LocationObjects.ToArray());
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using UniRx;
+using UnityEngine;
+
+namespace Obtanix.Milero.Scenes.Main.UI
+{
+    [RequireComponent(typeof(SpotIconContainer))]
+    public class SpotIconContainerBinder : MonoBehaviour
+    {
+        private SpotIconContainer iconContainer;
+
+        private void Awake()
+        {
+            this.iconContainer = this.GetComponentRequired<SpotIconContainer>();
+
+            var sc = SpotContainer.Instance;
+            // Rebuilds the icons on every spot deployment. AddTo ends the subscription when this
+            // object is destroyed.
+            sc.Deployed.Subscribe(_ =>
+            {
+                this.iconContainer.Deploy(sc.Spots);
+            }).AddTo(this);
+        }
+    }
+}

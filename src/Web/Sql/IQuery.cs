@@ -1,0 +1,4 @@
+namespace Obtanix.Web.Sql {
+	public interface IQuery {
+	}
+}

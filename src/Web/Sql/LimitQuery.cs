@@ -1,0 +1,19 @@
+namespace Obtanix.Web.Sql {
+	public class LimitQuery : Query {
+		public LimitQuery(IQuery c, int start, int count) : base(c) {
+			this.start = start;
+			this.count = count;
+		}
+
+		protected override string Value {
+			get {
+				if (start < 0 || count < 0) return string.Empty;
+
+				return "LIMIT".ConcatWithSpace(start.ToString().ConcatWithSeparator(",", count.ToString()));
+			}
+		}
+
+		private int start;
+		private int count;
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Obtanix.Web.Sql {
+	/// <summary>
+	/// Where関連のクエリ
+	/// </summary>
+	public class WhereQuery : Query {
+		public WhereQuery(IQuery c, string predicate) : base(c) {
+			if (string.IsNullOrEmpty(predicate)) return;
+			this.predicate = predicate;
+		}
+
+		protected override string Value {
+			get {
+				return string.IsNullOrEmpty(predicate) ? string.Empty : "WHERE".ConcatWithNewLine(predicate.Indent(SQLFormat.IndentCount));
+			}
+		}
+
+		private string predicate = string.Empty;
+	}
+}
