@@ -1,3 +1,4 @@
+using System;
 using Obtanix.AssetBundles;
 using Obtanix.Milero.UI;
 using UniRx;

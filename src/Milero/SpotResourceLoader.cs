@@ -6,7 +6,6 @@ using Obtanix.AssetBundles;
 using Obtanix.Milero.Entities;
 using Obtanix.Milero.SQLs;
 using UnityEngine;
-using UnityRawSql;
 
 namespace Obtanix.Milero
 {

@@ -1,3 +1,4 @@
+using System;
 using LitJson;
 using UnityEngine;
 using UniRx;
@@ -6,6 +7,7 @@ using Obtanix.Milero.Entities;
 using Obtanix.Milero.PrefabPlacement;
 using System.Collections.Generic;
 using UniLinq;
+using Object = UnityEngine.Object;
 
 namespace Obtanix.Milero.Loaders
 {

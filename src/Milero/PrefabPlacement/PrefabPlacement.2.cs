@@ -27,6 +27,34 @@ namespace Obtanix
 
     public static class ProgressExtensions
     {
+        /// <summary>
+        /// Splits one progress into count slices; slice i reports (i + p) / count.
+        /// </summary>
+        public static IProgress<ProgressContext<T>>[] GetDividedProgress<T>(this IProgress<ProgressContext<T>> progress, int count)
+        {
+            return Enumerable.Range(0, count)
+                .Select(i => (IProgress<ProgressContext<T>>)new Slice<T>(progress, i, count))
+                .ToArray();
+        }
+
+        class Slice<T> : IProgress<ProgressContext<T>>
+        {
+            readonly IProgress<ProgressContext<T>> progress;
+            readonly int index;
+            readonly int count;
+
+            public Slice(IProgress<ProgressContext<T>> progress, int index, int count)
+            {
+                this.progress = progress;
+                this.index = index;
+                this.count = count;
+            }
+
+            public void Report(ProgressContext<T> value)
+            {
+                progress.Report(new ProgressContext<T>((index + value.Progress) / count, value.Description));
+            }
+        }
     }
 }
 
@@ -736,17 +764,6 @@ namespace Obtanix.Milero.SQLs
     public static class NotificationIds
     {
         public const string News = "News";
-    }
-}
-
-namespace Obtanix.Web.Database
-{
-    using System;
-    using UniRx;
-
-    public interface IDbConnection
-    {
-        string Url { get; }
     }
 }
 

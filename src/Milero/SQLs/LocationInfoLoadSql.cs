@@ -26,7 +26,7 @@ namespace Obtanix.Milero.SQLs
 		{
 			// Inner joins drop any place whose type has no type row or no font row; a type with
 			// several font rows yields one row per font.
-			var query = SQL.InnerJoin(
+			Query query = SQL.InnerJoin(
 				SQL.InnerJoin(
 					SQL.From(
 						SQL.Select(

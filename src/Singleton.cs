@@ -1,0 +1,12 @@
+namespace Obtanix {
+	/// <summary>
+	/// 初めて使われたときに作られる唯一のインスタンス
+	/// </summary>
+	public class Singleton<T> where T : class, new() {
+		private static T instance;
+
+		public static T Instance {
+			get { return instance ?? (instance = new T()); }
+		}
+	}
+}

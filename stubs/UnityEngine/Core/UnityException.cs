@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (UnityEngine): engine exceptions.
+using System;
+
+namespace UnityEngine;
+
+public class UnityException : Exception {
+    public UnityException() { }
+    public UnityException(string message) : base(message) { }
+    public UnityException(string message, Exception innerException) : base(message, innerException) { }
+}
+
+public class MissingReferenceException : Exception {
+    public MissingReferenceException() { }
+    public MissingReferenceException(string message) : base(message) { }
+}

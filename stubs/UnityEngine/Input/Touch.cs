@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine (UnityEngine): Touch and TouchPhase.
+namespace UnityEngine;
+
+public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+public struct Touch {
+    public int fingerId { get; set; }
+    public Vector2 position { get; set; }
+    public Vector2 deltaPosition { get; set; }
+    public float deltaTime { get; set; }
+    public TouchPhase phase { get; set; }
+}
