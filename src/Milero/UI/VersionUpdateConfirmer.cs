@@ -37,7 +37,7 @@ namespace Obtanix.Milero.UI
 					BuildMessage(databaseVersionCheckResult),
 					MessageBoxSize.Large,
 					22)
-				.Select(x => x == MessageBoxResult.OK
+				.Select(x => x == MessageBoxResult.Yes
 					? VersionUpdateConfirmResult.UpdateNow
 					: (isUpdateRequired ? VersionUpdateConfirmResult.Quit : VersionUpdateConfirmResult.Continue));
 		}

@@ -175,12 +175,12 @@ namespace Obtanix.Milero.Scenes.Menu
                                     {
                                         return Observable.Return(true).Subscribe(observer);
                                     }
-                                    else if (x == VersionUpdateConfirmResult.OpenStore)
+                                    else if (x == VersionUpdateConfirmResult.UpdateNow)
                                     {
                                         OpenApplicationStore();
                                     }
 
-                                    // Every confirm result except Continue yields false. OpenStore
+                                    // Every confirm result except Continue yields false. UpdateNow
                                     // also opens the store first.
                                     return Observable.Return(false).Subscribe(observer);
                                 });
