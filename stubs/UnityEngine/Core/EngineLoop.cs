@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): EngineLoop is not Unity API. It is the host's frame loop and the
-// engine's object registry: Step() runs one frame (Start, FixedUpdate, Update, coroutines, LateUpdate,
-// end of frame, deferred Destroy, scene loads); Reset() destroys every object and starts time over.
+// engine's object registry: Step() runs one frame (Start, FixedUpdate, Update, posted callbacks, coroutines,
+// LateUpdate, end of frame, deferred Destroy, scene loads); Reset() destroys every object and starts time over.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +41,7 @@ public static class EngineLoop {
         if (inFrame) throw new InvalidOperationException("EngineLoop.Step was called inside a frame.");
         inFrame = true;
         mainThread = Environment.CurrentManagedThreadId;
+        SynchronizationContext.SetSynchronizationContext(MainThreadContext.Instance);
         try {
             Application.DeliverOtherThreadLogs();
             Time.BeginFrame(deltaTime);
@@ -55,6 +56,7 @@ public static class EngineLoop {
                 }
             }
             Broadcast("Update");
+            MainThreadContext.Instance.Run();
             RunDestroyTimers();
             Coroutines.Resume(Coroutine.Phase.Update);
             Broadcast("LateUpdate");
@@ -85,10 +87,13 @@ public static class EngineLoop {
         return true;
     }
 
-    // Destroys every object (with OnDisable/OnDestroy) and resets time, input, screen, scenes and the host records.
+    // Destroys every object (with OnDisable/OnDestroy), drops posted callbacks and resets time, input, screen, scenes
+    // and the host records.
     public static void Reset() {
         if (inFrame) throw new InvalidOperationException("EngineLoop.Reset was called inside a frame.");
         mainThread = Environment.CurrentManagedThreadId;
+        SynchronizationContext.SetSynchronizationContext(MainThreadContext.Instance);
+        MainThreadContext.Instance.Clear();
         foreach (Transform root in Roots()) DestroyNow(root.gameObject);
         objects.Clear();
         behaviours.Clear();
