@@ -95,7 +95,7 @@ namespace Obtanix.Milero.Entities
 		/// Only exactly 1 counts as visible; any other value, including unknown ones, hides the
 		/// model.
 		/// </summary>
-		public static bool ModelVisible(int modelFlag){
+		public static bool ModelVisible(this int modelFlag){
 			if(modelFlag == ModelFlags.Exists) return true;
 			else return false;
 		}

@@ -14,8 +14,8 @@ namespace Obtanix.Milero.PrefabPlacement {
 		}
 
 		public PrefabPlacement(JsonData json) {
-			// Reads each child of the JSON node as a root.
-			roots = json.OfType<JsonData>().Select(x => new PrefabPlacementRoot(x)).ToArray();
+			// Reads each entry of the "Roots" array, as WriteJson writes it, as a root.
+			roots = json["Roots"].OfType<JsonData>().Select(x => new PrefabPlacementRoot(x)).ToArray();
 		}
 
 		public PrefabPlacementRoot[] Roots { get { return roots; } }
