@@ -60,6 +60,7 @@ public static class EngineLoop {
             RunDestroyTimers();
             Coroutines.Resume(Coroutine.Phase.Update);
             Broadcast("LateUpdate");
+            Camera.RenderAll();
             Coroutines.Resume(Coroutine.Phase.EndOfFrame);
             while (pendingDestroy.Count > 0) {
                 Object victim = pendingDestroy[0];

@@ -145,6 +145,10 @@ public class ScrollRect : UIBehaviour {
 
     [SerializeField] Vector2 m_NormalizedPosition;
     [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+    [SerializeField] RectTransform m_Content;
+
+    public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+    public Vector2 velocity { get; set; }
 
     public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
