@@ -83,7 +83,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 		protected override void Awake()
 		{
 			base.Awake();
-			canvasGroup = GetComponentRequired<CanvasGroup>();
+			canvasGroup = this.GetComponentRequired<CanvasGroup>();
 			fadeObservation.AddTo(this);
 			// Labels start hidden. The layout's visibility pass shows them later.
 			Visible = false;

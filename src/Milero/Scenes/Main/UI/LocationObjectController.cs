@@ -23,7 +23,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
 		private LocationObjectLayout _layout;
 
-		private LocationObjectLayout Layout => _layout ?? (_layout = GetComponentRequired<LocationObjectLayout>());
+		private LocationObjectLayout Layout => _layout ?? (_layout = this.GetComponentRequired<LocationObjectLayout>());
 
 		private void Start()
 		{
