@@ -1,3 +1,4 @@
+using System;
 using UniRx;
 using UnityEngine;
 
@@ -13,6 +14,15 @@ namespace Obtanix.Milero.UI
 			SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.Error, message, MessageBoxSize.Middle, 28)
 				.Subscribe()
 				.AddTo(owner);
+		}
+
+		/// <summary>
+		/// エラーのメッセージボックスを出し、その結果を流します。ownerが破棄されると流すのをやめます。
+		/// </summary>
+		public static IObservable<MessageBoxResult> ShowErrorMessageStream(Component owner, string message)
+		{
+			return SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.Error, message, MessageBoxSize.Middle, 28)
+				.TakeUntilDestroy(owner);
 		}
 	}
 }

@@ -18,6 +18,8 @@ public class Sprite : Object {
     public Rect rect { get; private set; }
     // In pixels from the rect's bottom-left corner.
     public Vector2 pivot { get; private set; }
+    // In world units (100 pixels a unit), centred on the pivot.
+    public Bounds bounds => new Bounds((rect.size / 2f - pivot) / 100f, rect.size / 100f);
 
     // pivot is relative to the rect (0..1).
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {

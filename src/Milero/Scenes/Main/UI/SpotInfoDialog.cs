@@ -42,6 +42,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
         private IEnumerator LoadCore()
         {
             infoFrame.Initialize(spotData);
+            mapFrame.UpdateImage(spotData);
             // Pictures must finish loading before the thumbnail and gallery are set up, which is
             // why these steps run in sequence.
             yield return StartCoroutine(LoadPicturePathInfo());
