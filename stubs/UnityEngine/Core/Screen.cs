@@ -19,7 +19,13 @@ public sealed class SleepTimeout {
 public static class Screen {
     public static int width { get; set; }
     public static int height { get; set; }
-    public static ScreenOrientation orientation { get; set; }
+    static ScreenOrientation current;
+
+    // Set to AutoRotation, it goes on reporting the orientation the screen is in, as on a device.
+    public static ScreenOrientation orientation {
+        get { return current; }
+        set { if (value != ScreenOrientation.AutoRotation) current = value; }
+    }
     public static bool autorotateToPortrait { get; set; }
     public static bool autorotateToPortraitUpsideDown { get; set; }
     public static bool autorotateToLandscapeLeft { get; set; }
@@ -31,7 +37,7 @@ public static class Screen {
     internal static void Reset() {
         width = 1080;
         height = 1920;
-        orientation = ScreenOrientation.Portrait;
+        current = ScreenOrientation.Portrait;
         autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
         sleepTimeout = SleepTimeout.SystemSetting;
     }
