@@ -7,12 +7,13 @@ namespace Obtanix.Milero
 {
 	/// <summary>
 	/// 加速度から歩数と歩く速さを出す。毎フレームUpdateを呼ぶ
-	/// 加速度の大きさが1G(重力)を越えて振れるたびに一歩と数える
+	/// 加速度の大きさが重力(1G)よりStepThreshold以上強くなるたびに一歩と数える
+	/// 次の一歩は1Gを下回ってから数える
 	/// </summary>
 	public class WalkingSensor
 	{
-		// SensorTestのvalueと同じ((|a|-0.9)*12)が0.5を越えたら一歩
-		const float StepThreshold = 0.5f;
+		// 1Gとの差(G)
+		const float StepThreshold = 0.1f;
 		// 一歩の長さ(m)
 		const float StepLength = 0.7f;
 		// この秒数の間の歩数で速さを出す
@@ -48,14 +49,17 @@ namespace Obtanix.Milero
 				stepTimes.Dequeue();
 			}
 
-			var value = Mathf.Max(Input.acceleration.magnitude - 0.9f, 0f) * 12f;
-			var isOver = value > StepThreshold;
-			if (isOver && !isOverThreshold)
+			var value = Input.acceleration.magnitude - 1f;
+			if (!isOverThreshold && value > StepThreshold)
 			{
+				isOverThreshold = true;
 				stepTimes.Enqueue(now);
 				stepped.OnNext(Unit.Default);
 			}
-			isOverThreshold = isOver;
+			else if (isOverThreshold && value < 0f)
+			{
+				isOverThreshold = false;
+			}
 		}
 	}
 }

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Obtanix.Milero;
+using Obtanix.Milero.Debugging;
+using Obtanix.Milero.UI;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Obtanix.Tests.Milero
+{
+    public class GpsTests
+    {
+        readonly GPS gps;
+
+        public GpsTests()
+        {
+            EngineLoop.Reset();
+            PlayerPrefs.DeleteAll();
+            gps = new GameObject("GPS").AddComponent<GPS>();
+        }
+
+        static void Near(double expected, double actual, double tolerance)
+        {
+            Assert.InRange(actual, expected - tolerance, expected + tolerance);
+        }
+
+        [Fact]
+        public void TestManagerMovesTheFacadeAndTheDebugButtonsMoveItAtTheSlidersSpeed()
+        {
+            var manager = Wiring.Add<TestGpsManager>("TestGps", ("latitude", 35.6197), ("longitude", 139.7397));
+            gps.Manager = manager;
+            Frames.Single(GPS.Initialize());
+            Assert.True(GPS.IsInitialized);
+            var start = GPS.CurrentWorldPosition;
+
+            // 1 km north is 0.008983 degrees of latitude; 1 km east at the origin's latitude 0.011060 of longitude.
+            manager.Move(new Vector3(1000f, 0f, 1000f));
+            Near(35.6197 + 0.008983, GPS.CurrentLocation.Latitude, 1e-5);
+            Near(139.7397 + 0.011060, GPS.CurrentLocation.Longitude, 1e-5);
+            Assert.True(Vector3.Distance(start + new Vector3(1000f, 0f, 1000f), GPS.CurrentWorldPosition) < 0.01f);
+
+            var buttons = Enumerable.Range(0, 4).Select(i => new GameObject("Button" + i).AddComponent<Button>()).ToArray();
+            var slider = new GameObject("Speed").AddComponent<Slider>();
+            slider.value = 0.5f;
+            var debug = Wiring.Add<DebugTransferController>("DebugTransfer", ("testGpsManager", manager), ("gps", gps),
+                ("fowardButton", buttons[0]), ("backButton", buttons[1]), ("leftButton", buttons[2]), ("rightButton", buttons[3]),
+                ("speedSlider", slider));
+            debug.Visible = true;
+            var before = GPS.CurrentWorldPosition;
+            buttons[0].onClick.Invoke();
+            for (var i = 0; i < 10; i++) EngineLoop.Step(0.1f);
+            buttons[0].onClick.Invoke();
+            EngineLoop.Step(0.1f);
+
+            // 0.5 on the slider is 5 m a second: one second forward (north).
+            Assert.True(Vector3.Distance(before + new Vector3(0f, 0f, 5f), GPS.CurrentWorldPosition) < 0.02f);
+        }
+
+        [Fact]
+        public void InitializationFailsAfterAskingToTurnLocationOn()
+        {
+            var box = new GameObject("MessageBox");
+            box.SetActive(false);
+            box.AddComponent<RectTransform>();
+            var text = new GameObject("Text").AddComponent<Text>();
+            text.transform.SetParent(box.transform);
+            var buttons = Enumerable.Range(0, 4).Select(i => new GameObject("Button" + i).AddComponent<Button>()).ToArray();
+            foreach (var b in buttons) b.transform.SetParent(box.transform);
+            var prefab = box.AddComponent<MessageBox>();
+            Wiring.Set(prefab, ("messageText", text), ("buttons", buttons), ("sizes", new Vector2[3]));
+            Wiring.Add<MessageBoxLauncher>("MessageBoxLauncher", ("prefab", prefab));
+            gps.Manager = Wiring.Add<MobileGpsManager>("MobileGps");
+
+            Exception error = null;
+            new GpsInitializationAgent().StartInitialize().Subscribe(_ => { }, ex => error = ex);
+            var shown = new List<string>();
+            for (var i = 0; i < 2; i++)
+            {
+                var open = UnityEngine.Object.FindObjectOfType<MessageBox>();
+                shown.Add(open.GetComponentInChildren<Text>().text);
+                open.GetComponentInChildren<Button>().onClick.Invoke();
+                EngineLoop.Step();
+            }
+
+            Assert.Equal(new[] { Messages.GpsConfirm, Messages.GpsEnableConfirm }, shown);
+            Assert.IsType<GpsInitializationException>(error);
+            Assert.IsType<GpsDisableException>(error.InnerException);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<MessageBox>());
+        }
+
+        [Fact]
+        public void WalkingSensorCountsStepsAndTellsWalkingFromStanding()
+        {
+            var sensor = new WalkingSensor();
+            var steps = 0;
+            sensor.Stepped.Subscribe(_ => steps++);
+            Action<int, float> feed = (frames, swing) =>
+            {
+                for (var i = 0; i < frames; i++)
+                {
+                    // Gravity, swinging by `swing` G twice a second while walking.
+                    HostInput.Acceleration = new Vector3(0f, -1f - swing * Mathf.Sin(2f * Mathf.PI * 2f * i / 60f), 0f);
+                    EngineLoop.Step();
+                    sensor.Update();
+                }
+            };
+
+            feed(60, 0f);
+            Assert.Equal(0, steps);
+            Assert.False(sensor.IsWalking);
+
+            feed(180, 0.2f);
+            Assert.Equal(6, steps);
+            Assert.True(sensor.IsWalking);
+            Assert.InRange(sensor.CurrentWalkingMetersPerSecond, 1f, 2f);
+
+            feed(180, 0f);
+            Assert.False(sensor.IsWalking);
+            Assert.Equal(0f, sensor.CurrentWalkingMetersPerSecond);
+        }
+    }
+}
