@@ -1,0 +1,72 @@
+using Obtanix.Gestures;
+using Obtanix.Milero.Scenes.Main;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+using Xunit;
+
+namespace Obtanix.Tests.Milero.Main
+{
+    public class CameraControllerTests
+    {
+        public CameraControllerTests()
+        {
+            EngineLoop.Reset();
+        }
+
+        static void Touch(params float[] xs)
+        {
+            var touches = new Touch[xs.Length];
+            for (var i = 0; i < xs.Length; i++) touches[i] = new Touch { fingerId = i, position = new Vector2(xs[i], 900f) };
+            HostInput.Touches = touches;
+            EngineLoop.Step();
+        }
+
+        static void DragTo(float x)
+        {
+            HostInput.MousePosition = new Vector3(x, 600f);
+            EngineLoop.Step();
+        }
+
+        [Fact]
+        public void DragTakesOverPastThirtyDegreesAndPinchZoomsWithinLimits()
+        {
+            var root = Scene.Root("World");
+            var render = root.Child("RenderCamera");
+            render.Add<Camera>();
+            render.Add<ColorCorrectionRamp>();
+            render.Add<ColorCorrectionCurves>();
+            render.Add<Grayscale>();
+            var eventCamera = root.Child("EventCamera");
+            var gestures = eventCamera.Add<GestureManager>();
+            var pinch = eventCamera.Add<PinchGesture>();
+            var gyro = eventCamera.Add<GyroCameraRotator>();
+            var drag = eventCamera.Add<DragCameraRotator>("gestureManager", gestures);
+            eventCamera.Add<CameraController>("renderCamera", render.GetComponent<Camera>(), "pinchGesture", pinch);
+            root.SetActive(true);
+            EngineLoop.Step();
+            Assert.True(gyro.IsActive);
+
+            HostInput.MousePosition = new Vector3(500f, 600f);
+            HostInput.SetKey(KeyCode.Mouse0, true);
+            EngineLoop.Step();
+            DragTo(440f);
+            Assert.True(gyro.IsActive);
+            DragTo(380f);
+            Assert.True(drag.IsActive);
+            Assert.False(gyro.IsActive);
+            DragTo(330f);
+            Assert.Equal(15f, eventCamera.transform.eulerAngles.y, 3);
+            HostInput.SetKey(KeyCode.Mouse0, false);
+
+            var cameras = new[] { eventCamera.GetComponent<Camera>(), render.GetComponent<Camera>() };
+            Assert.All(cameras, c => Assert.Equal(50f, c.fieldOfView));
+            Touch(300f, 700f);
+            Touch(200f, 800f);
+            Assert.All(cameras, c => Assert.Equal(10f, c.fieldOfView));
+            Touch(100f, 1000f);
+            Assert.All(cameras, c => Assert.Equal(10f, c.fieldOfView));
+            Touch(150f, 950f);
+            Assert.All(cameras, c => Assert.Equal(30f, c.fieldOfView, 3));
+        }
+    }
+}
