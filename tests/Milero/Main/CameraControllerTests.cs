@@ -1,7 +1,5 @@
-using Obtanix.Gestures;
 using Obtanix.Milero.Scenes.Main;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 namespace Obtanix.Tests.Milero.Main
@@ -31,17 +29,11 @@ namespace Obtanix.Tests.Milero.Main
         public void DragTakesOverPastThirtyDegreesAndPinchZoomsWithinLimits()
         {
             var root = Scene.Root("World");
-            var render = root.Child("RenderCamera");
-            render.Add<Camera>();
-            render.Add<ColorCorrectionRamp>();
-            render.Add<ColorCorrectionCurves>();
-            render.Add<Grayscale>();
-            var eventCamera = root.Child("EventCamera");
-            var gestures = eventCamera.Add<GestureManager>();
-            var pinch = eventCamera.Add<PinchGesture>();
-            var gyro = eventCamera.Add<GyroCameraRotator>();
-            var drag = eventCamera.Add<DragCameraRotator>("gestureManager", gestures);
-            eventCamera.Add<CameraController>("renderCamera", render.GetComponent<Camera>(), "pinchGesture", pinch);
+            var controller = root.CameraRig(gyro: true);
+            var eventCamera = controller.gameObject;
+            var gyro = eventCamera.GetComponent<GyroCameraRotator>();
+            var drag = eventCamera.GetComponent<DragCameraRotator>();
+            var render = controller.Get<Camera>("renderCamera").gameObject;
             root.SetActive(true);
             EngineLoop.Step();
             Assert.True(gyro.IsActive);
