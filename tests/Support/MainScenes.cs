@@ -3,7 +3,10 @@ using Obtanix.Milero;
 using Obtanix.Milero.AssetBundleScripts.Routing;
 using Obtanix.Milero.Scenes;
 using Obtanix.Milero.Scenes.Main;
+using Obtanix.Milero.Scenes.Main.UI;
+using Obtanix.Milero.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
 namespace Obtanix.Tests
@@ -22,9 +25,34 @@ namespace Obtanix.Tests
         {
             var gps = root.Child("GPS").Add<GPS>();
             var manager = gps.gameObject.Add<TestGpsManager>("latitude", latitude, "longitude", longitude);
+            gps.gameObject.Add<WalkableMobileGpsManager>();
             gps.Manager = manager;
             manager.Initialize();
             return manager;
+        }
+
+        // The 2D map view (map camera, UI camera, location icons under a canvas), the 3D world view, the fade and the
+        // view transitter over them.
+        public static MapView Views(this GameObject root)
+        {
+            var fade = root.Child("Fade");
+            var fader = fade.Child("Fader", false).Add<Fader>();
+            fade.Add<Fade>("prefab", fader);
+            var map = root.Child("MapView");
+            var canvas = map.Child("MapCanvas");
+            canvas.Add<Canvas>();
+            var icon = canvas.Child("GpsLocationIcon");
+            var gpsIcon = icon.Add<GpsLocationIcon>("wave", icon.Child("Wave").Add<CanvasGroup>(), "horizontalAccuracyImage", icon.Child("Accuracy").Add<Image>());
+            var mapCamera = map.Child("MapCamera").Add<MapCamera>("eventListener", canvas.Add<MapEventListener>());
+            mapCamera.Camera.orthographic = true;
+            mapCamera.transform.position = new Vector3(0f, 100f, 0f);
+            mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            var controller = map.Child("MapController").Add<MapController>("mapCameraController", mapCamera, "uiCamera", map.Child("UICamera").Add<Camera>(),
+                "mapAssetParent", map.Child("MapAssets").transform, "locationIcon", gpsIcon, "virtualLocationIcon", canvas.Child("VirtualLocationIcon").transform,
+                "mapCanvas", canvas.GetComponent<Canvas>(), "bgImage", canvas.Child("Bg").Add<Image>());
+            root.Child("WorldView").Add<WorldView>();
+            root.Child("ViewTransitter").Add<ViewTransitter>();
+            return map.Add<MapView>("mapController", controller);
         }
 
         // The event camera (drag rotator, gyro rotator too when asked, pinch) and the render camera with its effects.
