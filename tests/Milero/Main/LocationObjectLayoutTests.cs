@@ -1,26 +1,39 @@
 using Obtanix.Milero.Scenes.Main.UI;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Obtanix.Tests.Milero.Main
 {
-    public class LocationObjectLayoutTests
+    public class LocationObjectLayoutTests : System.IDisposable
     {
+        readonly GameObject root;
+        LocationObjectLayout layout;
+
         public LocationObjectLayoutTests()
         {
             EngineLoop.Reset();
+            // As in the app, UniRx's dispatcher is up before work on other threads reports back to the main thread.
+            MainThreadDispatcher.Initialize();
+            root = Scene.Root("Main");
+        }
+
+        // The layout works out overlaps on another thread.
+        public void Dispose()
+        {
+            var updater = layout.Get<object>("visibilityUpdater");
+            Scene.Close(root, () => updater.Get<object>("currentStream") == null);
         }
 
         [Fact]
         public void HidesLowerPriorityLabelsThatOverlap()
         {
-            var root = Scene.Root("Main");
             var mapCamera = root.Child("MapCamera").Add<Camera>("m_Orthographic", true, "m_OrthographicSize", 100f);
             mapCamera.transform.position = new Vector3(0f, 100f, 0f);
             mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
             var uiCamera = root.Child("UICamera").Add<Camera>("m_Orthographic", true, "m_OrthographicSize", 960f);
-            var layout = root.Child("Labels").Add<LocationObjectLayout>("worldCamera", mapCamera, "uiCamera", uiCamera);
+            layout = root.Child("Labels").Add<LocationObjectLayout>("worldCamera", mapCamera, "uiCamera", uiCamera);
             var prefabs = Scene.Root("Prefabs");
             var prefab = prefabs.Child("Label");
             prefab.Add<LocationLabel>("text", prefab.Child("Text").Add<Text>());

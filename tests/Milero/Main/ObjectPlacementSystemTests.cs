@@ -4,23 +4,34 @@ using Obtanix.Milero;
 using Obtanix.Milero.PrefabPlacement;
 using Obtanix.Milero.Scenes;
 using Obtanix.Milero.Scenes.Main;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
 namespace Obtanix.Tests.Milero.Main
 {
-    public class ObjectPlacementSystemTests
+    public class ObjectPlacementSystemTests : System.IDisposable
     {
+        readonly GameObject root;
+
         public ObjectPlacementSystemTests()
         {
             EngineLoop.Reset();
+            // As in the app, UniRx's dispatcher is up before work on other threads reports back to the main thread.
+            MainThreadDispatcher.Initialize();
+            root = Scene.Root("Main");
+        }
+
+        // The system works out what to place on another thread.
+        public void Dispose()
+        {
+            Scene.Close(root);
         }
 
         [Fact]
         public void PlaceGeneratesTheNearEntriesAndLaterDestroysFarOnesAsThePlayerMoves()
         {
             MainScenes.App();
-            var root = Scene.Root("Main");
             var player = root.Child("Player").Add<PlayerTranslator>();
             player.TraceGpsPosition = false;
             root.Child("MainScene").Add<MainScene>("player", player, "m_Enabled", false);
@@ -39,12 +50,13 @@ namespace Obtanix.Tests.Milero.Main
             system.Initialize(map);
 
             system.Place();
-            Assert.True(Scene.StepUntil(() => generated().Count(x => x) == 3));
+            Assert.True(EngineLoop.RunUntil(() => generated().Count(x => x) == 3, 10f));
             Assert.Equal(new[] { true, true, true, false, false }, generated());
             Assert.Equal(3, system.transform.Find("Houses").childCount);
 
             player.Position = new Vector3(0f, 0f, 5000f);
-            Assert.True(Scene.StepUntil(() => generated().SequenceEqual(new[] { false, false, false, false, true })));
+            // Automatic placement steps up to 3 s apart.
+            Assert.True(EngineLoop.RunUntil(() => generated().SequenceEqual(new[] { false, false, false, false, true }), 20f));
             EngineLoop.Step();
             Assert.Equal(5000f, system.transform.Find("Houses").GetChild(0).position.z);
         }

@@ -83,7 +83,8 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
 			private void UpdateVisibleBuffer()
 			{
-				List<ILocationObject> list = this.list;
+				// The buffer is taken once: Set may refill the list and replace the buffer while this runs.
+				ObjectDescription[] descriptionBuffer = this.descriptionBuffer, list = descriptionBuffer;
 				for (int i = 0; i < list.Count() - 1; i++)
 				{
 					ObjectDescription objectDescription = descriptionBuffer[i];
