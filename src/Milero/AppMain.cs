@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Obtanix.Milero.Scenes;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,6 +66,11 @@ namespace Obtanix.Milero
 		void Start()
 		{
 			StartUnloadUnusedAssetRoutine();
+			// 起動用のInitializeシーンからメニューへ進む
+			if (SceneManager.GetActiveScene().name == "Initialize")
+			{
+				LoadScene("Menu", new MenuSceneArgument(true, false)).Subscribe();
+			}
 		}
 
 		void Update()

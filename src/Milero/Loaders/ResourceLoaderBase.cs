@@ -28,11 +28,26 @@ namespace Obtanix.Milero.Loaders
                 var factories = PrepareLoadStreams().ToArray();
                 var progresses = (progress ?? new Progress<ProgressContext<string>>(_ => { })).GetDividedProgress(factories.Length);
                 return factories
-                    .Select((factory, i) => Observable.Defer(() => factory(progresses[i])))
+                    .Select((factory, i) => Observable.Defer(() => LoadSlice(factory, progresses[i])))
                     .Concat()
                     .LastOrDefault()
                     .Select(_ => ResultResource);
             });
+        }
+
+        /// <summary>
+        /// A slice ends at 1, with its last caption, once its stream has completed.
+        /// </summary>
+        static IObservable<Unit> LoadSlice(LoadStreamFactory factory, IProgress<ProgressContext<string>> progress)
+        {
+            var caption = string.Empty;
+            var notifier = new ScheduledNotifier<ProgressContext<string>>();
+            notifier.Subscribe(x =>
+            {
+                caption = x.Description;
+                progress.Report(x);
+            });
+            return factory(notifier).DoOnCompleted(() => progress.Report(new ProgressContext<string>(1f, caption)));
         }
     }
 }

@@ -33,8 +33,11 @@ namespace Obtanix.Milero.UI
 			get { return result; }
 		}
 
+		public MessageBoxType Type { get; private set; }
+
 		public void Initialize(MessageBoxType type, string message, Color? color, MessageBoxSize size, int fontSize)
 		{
+			Type = type;
 			messageText.text = message;
 			if (color.HasValue) messageText.color = color.Value;
 			messageText.fontSize = fontSize;
