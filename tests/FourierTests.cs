@@ -36,10 +36,9 @@ namespace Obtanix.Tests
 
             foreach (var type in new[] { typeof(FourierConvert), typeof(FourierConvert2) })
             {
-                var go = new GameObject(type.Name);
-                go.SetActive(false);
+                var go = Scene.Root(type.Name);
                 var source = go.AddComponent<AudioSource>();
-                Wiring.Set(go.AddComponent(type), ("clip", clip));
+                go.AddComponent(type).Set("clip", clip);
                 go.SetActive(true);
                 EngineLoop.Step();
                 HostInput.SetKey(KeyCode.G, true);

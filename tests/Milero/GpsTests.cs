@@ -30,7 +30,13 @@ namespace Obtanix.Tests.Milero
         [Fact]
         public void TestManagerMovesTheFacadeAndTheDebugButtonsMoveItAtTheSlidersSpeed()
         {
-            var manager = Wiring.Add<TestGpsManager>("TestGps", ("latitude", 35.6197), ("longitude", 139.7397));
+            var root = Scene.Root("Scene");
+            var manager = root.Child("TestGps").Add<TestGpsManager>("latitude", 35.6197, "longitude", 139.7397);
+            var buttons = Enumerable.Range(0, 4).Select(i => root.Child("Button" + i).Add<Button>()).ToArray();
+            var slider = root.Child("Speed").Add<Slider>();
+            var debug = root.Child("DebugTransfer").Add<DebugTransferController>("testGpsManager", manager, "gps", gps,
+                "fowardButton", buttons[0], "backButton", buttons[1], "leftButton", buttons[2], "rightButton", buttons[3], "speedSlider", slider);
+            root.SetActive(true);
             gps.Manager = manager;
             Frames.Single(GPS.Initialize());
             Assert.True(GPS.IsInitialized);
@@ -42,17 +48,13 @@ namespace Obtanix.Tests.Milero
             Near(139.7397 + 0.011060, GPS.CurrentLocation.Longitude, 1e-5);
             Assert.True(Vector3.Distance(start + new Vector3(1000f, 0f, 1000f), GPS.CurrentWorldPosition) < 0.01f);
 
-            var buttons = Enumerable.Range(0, 4).Select(i => new GameObject("Button" + i).AddComponent<Button>()).ToArray();
-            var slider = new GameObject("Speed").AddComponent<Slider>();
             slider.value = 0.5f;
-            var debug = Wiring.Add<DebugTransferController>("DebugTransfer", ("testGpsManager", manager), ("gps", gps),
-                ("fowardButton", buttons[0]), ("backButton", buttons[1]), ("leftButton", buttons[2]), ("rightButton", buttons[3]),
-                ("speedSlider", slider));
+            gps.Manager = null;
             debug.Visible = true;
             var before = GPS.CurrentWorldPosition;
-            buttons[0].onClick.Invoke();
+            buttons[0].Click();
             for (var i = 0; i < 10; i++) EngineLoop.Step(0.1f);
-            buttons[0].onClick.Invoke();
+            buttons[0].Click();
             EngineLoop.Step(0.1f);
 
             // 0.5 on the slider is 5 m a second: one second forward (north).
@@ -62,33 +64,25 @@ namespace Obtanix.Tests.Milero
         [Fact]
         public void InitializationFailsAfterAskingToTurnLocationOn()
         {
-            var box = new GameObject("MessageBox");
-            box.SetActive(false);
-            box.AddComponent<RectTransform>();
-            var text = new GameObject("Text").AddComponent<Text>();
-            text.transform.SetParent(box.transform);
-            var buttons = Enumerable.Range(0, 4).Select(i => new GameObject("Button" + i).AddComponent<Button>()).ToArray();
-            foreach (var b in buttons) b.transform.SetParent(box.transform);
-            var prefab = box.AddComponent<MessageBox>();
-            Wiring.Set(prefab, ("messageText", text), ("buttons", buttons), ("sizes", new Vector2[3]));
-            Wiring.Add<MessageBoxLauncher>("MessageBoxLauncher", ("prefab", prefab));
-            gps.Manager = Wiring.Add<MobileGpsManager>("MobileGps");
+            var canvas = Scene.Root("Canvas");
+            MessageBoxes.Build(canvas);
+            gps.Manager = canvas.Child("MobileGps").Add<MobileGpsManager>();
+            canvas.SetActive(true);
 
             Exception error = null;
             new GpsInitializationAgent().StartInitialize().Subscribe(_ => { }, ex => error = ex);
             var shown = new List<string>();
             for (var i = 0; i < 2; i++)
             {
-                var open = UnityEngine.Object.FindObjectOfType<MessageBox>();
-                shown.Add(open.GetComponentInChildren<Text>().text);
-                open.GetComponentInChildren<Button>().onClick.Invoke();
+                shown.Add(MessageBoxes.Current.Text());
+                MessageBoxes.Current.Press(MessageBoxButtonType.Ok);
                 EngineLoop.Step();
             }
 
             Assert.Equal(new[] { Messages.GpsConfirm, Messages.GpsEnableConfirm }, shown);
             Assert.IsType<GpsInitializationException>(error);
             Assert.IsType<GpsDisableException>(error.InnerException);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<MessageBox>());
+            Assert.Null(MessageBoxes.Current);
         }
 
         [Fact]

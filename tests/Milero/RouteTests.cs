@@ -32,7 +32,7 @@ namespace Obtanix.Tests.Milero
             var first = Group(route, "A", new Vector3(0f, 0f, 0f), new Vector3(10f, 0f, 0f), new Vector3(10f, 0f, 10f));
             var second = Group(route, "B", new Vector3(20f, 0f, 10f), new Vector3(30f, 0f, 10f));
             // B's first node links back to A's last one.
-            Wiring.Set(second[0].Route, ("connectFirstNode", true), ("firstNodeConnectionTarget", first[2]));
+            second[0].Route.Set("connectFirstNode", true).Set("firstNodeConnectionTarget", first[2]);
             route.Refresh();
             EngineLoop.Step();
 
