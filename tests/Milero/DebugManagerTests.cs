@@ -21,17 +21,12 @@ namespace Obtanix.Tests.Milero
             PlayerPrefs.SetInt("__cleanCache", 1);
             MainScenes.App();
             var root = Scene.Root("Debug");
-            var gps = root.Child("GPS").Add<GPS>();
-            var testGps = gps.gameObject.Add<TestGpsManager>("latitude", 35.6197, "longitude", 139.7397);
+            var testGps = root.Gps(35.6197, 139.7397);
             var transfer = root.Child("Transfer");
-            var buttons = new object[8];
-            for (var i = 0; i < 4; i++) buttons[i * 2 + 1] = transfer.Child("Button" + i).Add<Button>();
-            buttons[0] = "fowardButton";
-            buttons[2] = "backButton";
-            buttons[4] = "leftButton";
-            buttons[6] = "rightButton";
-            var controller = transfer.Add<DebugTransferController>(buttons);
-            controller.Set("testGpsManager", testGps).Set("gps", gps).Set("speedSlider", transfer.Child("Speed").Add<Slider>());
+            System.Func<string, Button> button = name => transfer.Child(name).Add<Button>();
+            var controller = transfer.Add<DebugTransferController>("testGpsManager", testGps, "gps", testGps.GetComponent<GPS>(),
+                "speedSlider", transfer.Child("Speed").Add<Slider>(), "fowardButton", button("Foward"), "backButton", button("Back"),
+                "leftButton", button("Left"), "rightButton", button("Right"));
             var guis = root.Child("DebugGUIs");
             var texts = new[] { "Fps", "Latitude", "Longitude" }.Select(x => guis.Child(x).Add<Text>()).ToArray();
             var clearCache = guis.Child("ClearCache").Add<Toggle>();
