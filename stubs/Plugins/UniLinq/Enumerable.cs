@@ -9,32 +9,23 @@ namespace UniLinq
     public static class Enumerable
     {
         public static IEnumerable<int> Range(int start, int count) { return Linq.Range(start, count); }
-        public static IEnumerable<T> Empty<T>() { return Linq.Empty<T>(); }
 
         public static IEnumerable<TR> Select<T, TR>(this IEnumerable<T> source, Func<T, TR> selector) { return Linq.Select(source, selector); }
-        public static IEnumerable<TR> Select<T, TR>(this IEnumerable<T> source, Func<T, int, TR> selector) { return Linq.Select(source, selector); }
         public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.Where(source, predicate); }
         public static IEnumerable<T> Concat<T>(this IEnumerable<T> first, IEnumerable<T> second) { return Linq.Concat(first, second); }
-        public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return Linq.OrderBy(source, keySelector); }
         public static IOrderedEnumerable<T> OrderByDescending<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return Linq.OrderByDescending(source, keySelector); }
 
         public static T[] ToArray<T>(this IEnumerable<T> source) { return Linq.ToArray(source); }
-        public static List<T> ToList<T>(this IEnumerable<T> source) { return Linq.ToList(source); }
         public static Dictionary<TKey, TValue> ToDictionary<T, TKey, TValue>(this IEnumerable<T> source, Func<T, TKey> keySelector, Func<T, TValue> valueSelector) { return Linq.ToDictionary(source, keySelector, valueSelector); }
 
         public static int Count<T>(this IEnumerable<T> source) { return Linq.Count(source); }
-        public static int Count<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.Count(source, predicate); }
-        public static bool Any<T>(this IEnumerable<T> source) { return Linq.Any(source); }
         public static bool Any<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.Any(source, predicate); }
         public static bool All<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.All(source, predicate); }
         public static float Average<T>(this IEnumerable<T> source, Func<T, float> selector) { return Linq.Average(source, selector); }
 
         public static T First<T>(this IEnumerable<T> source) { return Linq.First(source); }
-        public static T First<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.First(source, predicate); }
         public static T FirstOrDefault<T>(this IEnumerable<T> source) { return Linq.FirstOrDefault(source); }
-        public static T FirstOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.FirstOrDefault(source, predicate); }
         public static T LastOrDefault<T>(this IEnumerable<T> source) { return Linq.LastOrDefault(source); }
-        public static T LastOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate) { return Linq.LastOrDefault(source, predicate); }
         public static T Single<T>(this IEnumerable<T> source) { return Linq.Single(source); }
     }
 }
