@@ -75,5 +75,11 @@ public class Object {
         foreach (Object o in EngineLoop.FindObjects(typeof(T))) list.Add((T)o);
         return list.ToArray();
     }
-    public static Object[] FindObjectsOfType(Type type) => new List<Object>(EngineLoop.FindObjects(type)).ToArray();
+    // The array's element type is the type asked for, so `as T[]` works as in Unity.
+    public static Object[] FindObjectsOfType(Type type) {
+        var found = new List<Object>(EngineLoop.FindObjects(type));
+        var result = (Object[])Array.CreateInstance(type, found.Count);
+        found.CopyTo(result);
+        return result;
+    }
 }
