@@ -11,9 +11,7 @@ namespace Obtanix.Milero.UI
 		/// </summary>
 		public static void ShowErrorMessage(Component owner, string message)
 		{
-			SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.Error, message, MessageBoxSize.Middle, 28)
-				.Subscribe()
-				.AddTo(owner);
+			ShowErrorMessageStream(owner, message).Subscribe();
 		}
 
 		/// <summary>
