@@ -66,6 +66,9 @@ namespace Obtanix.Milero
 		void Start()
 		{
 			StartUnloadUnusedAssetRoutine();
+			// 端末では歩きを補うGPS、それ以外ではテスト用のGPSを使う
+			var gps = GetComponentInChildren<GPS>();
+			gps.Manager = Application.isMobilePlatform ? (IGpsManager)gps.GetComponent<WalkableMobileGpsManager>() : gps.GetComponent<TestGpsManager>();
 			// 起動用のInitializeシーンからメニューへ進む
 			if (SceneManager.GetActiveScene().name == "Initialize")
 			{

@@ -1,5 +1,5 @@
 using System.Linq;
-using Obtanix.Milero;
+using Obtanix.Example;
 using Obtanix.Milero.Debugging;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,20 +19,13 @@ namespace Obtanix.Tests.Milero
         public void ShowsTheLocationAndFpsAndKeepsTheClearCacheFlag()
         {
             PlayerPrefs.SetInt("__cleanCache", 1);
-            MainScenes.App();
-            var root = Scene.Root("Debug");
-            var testGps = root.Gps(35.6197, 139.7397);
-            var transfer = root.Child("Transfer");
-            System.Func<string, Button> button = name => transfer.Child(name).Add<Button>();
-            var controller = transfer.Add<DebugTransferController>("testGpsManager", testGps, "gps", testGps.GetComponent<GPS>(),
-                "speedSlider", transfer.Child("Speed").Add<Slider>(), "fowardButton", button("Foward"), "backButton", button("Back"),
-                "leftButton", button("Left"), "rightButton", button("Right"));
-            var guis = root.Child("DebugGUIs");
-            var texts = new[] { "Fps", "Latitude", "Longitude" }.Select(x => guis.Child(x).Add<Text>()).ToArray();
-            var clearCache = guis.Child("ClearCache").Add<Toggle>();
-            root.Add<DebugManager>("DebugGUIs", guis.transform, "FpsText", texts[0], "LatitideText", texts[1], "LongitudeText", texts[2],
-                "moveWithButtonToggle", guis.Child("MoveWithButton").Add<Toggle>(), "clearCacheToggle", clearCache, "debugTransferController", controller);
-            root.SetActive(true);
+            // On a desktop the debug tools move the test GPS.
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            MenuHost.BuildInitialize(35.6197, 139.7397);
+            var debug = DebugManager.Instance;
+            var guis = debug.Get<Transform>("DebugGUIs").gameObject;
+            var clearCache = debug.Get<Toggle>("clearCacheToggle");
+            var texts = new[] { "FpsText", "LatitideText", "LongitudeText" }.Select(x => debug.Get<Text>(x)).ToArray();
             EngineLoop.Step(0.25f);
             EngineLoop.Step(0.25f);
 

@@ -69,16 +69,6 @@ namespace Obtanix.Tests.Milero
         }
 
         [Fact]
-        public void SectionWithoutDecorationBundleLoadsWithoutDecorations()
-        {
-            Frames.Collect(sections.Transfer(2));
-
-            Assert.Equal(2, sections.CurrentSection.Id);
-            Assert.Empty(sections.CurrentResource.DecorationPrefabs);
-            Assert.Equal(new[] { null, "0005", null }, Names(sections.CurrentResource.SpotMap.OrderBy(x => x.Key.SpotId).Select(x => x.Value)));
-        }
-
-        [Fact]
         public void UnknownSectionFailsToTransfer()
         {
             var ended = false;

@@ -48,6 +48,12 @@ namespace Obtanix.Milero.Scenes
 			// Resources are propagated before Loaded fires so subscribers see the current road
 			// section's data.
 			ResourcePropagator.Instance.Propagate( RoadSectionManager.Instance.CurrentResource );
+			this.player.TraceGpsPosition = arg.AllowPlayerMove;
+			if( arg.IsTrailMode )
+			{
+				this.player.Position = GpsInfo.GetWorldPosition( arg.SpotInfo.Latitude , arg.SpotInfo.Longitude );
+			}
+			SingletonBehaviour<PrefabPlacement.ObjectPlacementSystem>.Instance.Place();
 
 			this.IsTrailMode = arg.IsTrailMode;
 			this.Loaded.OnNext( arg );

@@ -3,29 +3,37 @@ using Obtanix.Milero.Scenes.Menu;
 using Obtanix.Milero.SQLs;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Obtanix.Milero.Scenes
 {
 	/// <summary>
-	/// メニュー画面。初期化が要るときはInitializeLayerで済ませてから、
+	/// メニュー画面。初期化が要るときはInitializeLayerで済ませてからメニューを出し、
 	/// 歩行モードか、今の区間の固定視点での散策モードでメイン画面を開きます。
 	/// </summary>
 	public class MenuScene : MonoBehaviour
 	{
 		[SerializeField]
 		private InitializeLayer initializeLayer;
+		[SerializeField]
+		private GameObject menu;
+		[SerializeField]
+		private Button walkButton;
+		[SerializeField]
+		private Button trailButton;
 
 		private void Start()
 		{
 			var arg = AppMain.SceneArgument as MenuSceneArgument ?? new MenuSceneArgument(true, false);
-			if (arg.NeedsInitialize)
+			walkButton.onClick.AddListener(() => LoadMain(false));
+			trailButton.onClick.AddListener(() => LoadMain(true));
+			initializeLayer.gameObject.SetActive(arg.NeedsInitialize);
+			menu.SetActive(!arg.NeedsInitialize);
+			initializeLayer.InitializeSucceed.First().Subscribe(_ =>
 			{
-				initializeLayer.InitializeSucceed.First().Subscribe(_ => LoadMain(arg.IsTrailMode)).AddTo(this);
-			}
-			else
-			{
-				LoadMain(arg.IsTrailMode);
-			}
+				initializeLayer.gameObject.SetActive(false);
+				menu.SetActive(true);
+			}).AddTo(this);
 		}
 
 		private void LoadMain(bool isTrailMode)

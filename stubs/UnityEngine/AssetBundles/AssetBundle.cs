@@ -1,8 +1,14 @@
 // Stand-in for the Unity engine (UnityEngine): AssetBundle and AssetBundleRequest. A bundle is the stand-in's own
-// text format, a UTF-8 JSON file {"assets":[{"name":"Terrains","type":"GameObject"},{"name":"Architectures",
-// "type":"TextAsset","text":"..."},{"name":"p1","type":"Texture2D","width":640,"height":480}]}; GameObject assets
-// are blank placeholders named after the asset. A manifest bundle {"manifest":{"<bundle name>":"<hash>",...}}
-// holds one AssetBundleManifest named "AssetBundleManifest". Asynchronous loads complete at the next frame.
+// text format, a UTF-8 JSON file {"assets":[{"name":"Architectures","type":"TextAsset","text":"..."},{"name":"p1",
+// "type":"Texture2D","width":640,"height":480},{"name":"Route","type":"GameObject",...},{"name":"Kappa",
+// "type":"AnimatorController",...}]}. A GameObject asset is a prefab: optional "id", "active", "tag", "layer",
+// local "position"/"rotation" (Euler)/"scale", "components":[{"type":"<full type name>","fields":{...}}] and
+// "children" of the same shape; a field value is a number, bool, string, [x,y(,z(,w))] vector/Euler/color, an
+// array (array or List), {"ref":"<id or object name in the prefab>"} or {"asset":"<asset of the bundle>"}. An
+// AnimatorController has "states":[{"name","length"}] (the first is the default), "transitions":[{"from","to",
+// "bool","value"} or {"from","to","exitTime":true}] and "behaviours":["<StateMachineBehaviour type name>"].
+// A manifest bundle {"manifest":{"<bundle name>":"<hash>",...}} holds one AssetBundleManifest named
+// "AssetBundleManifest". Asynchronous loads complete at the next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,24 +32,27 @@ public class AssetBundle : Object {
                     bundle.assets.Add(new AssetBundleManifest(hashes) { name = "AssetBundleManifest" });
                 }
                 if (root.TryGetProperty("assets", out JsonElement list)) {
-                    foreach (JsonElement a in list.EnumerateArray()) bundle.assets.Add(CreateAsset(a));
+                    var reader = new PrefabReader(n => bundle.Find(n, typeof(Object)));
+                    foreach (JsonElement a in list.EnumerateArray()) bundle.assets.Add(CreateAsset(a, reader));
+                    reader.ResolveAssets();
                 }
             }
             return bundle;
-        } catch (Exception ex) when (ex is JsonException || ex is InvalidOperationException || ex is KeyNotFoundException) {
+        } catch (Exception ex) when (ex is JsonException || ex is InvalidOperationException || ex is KeyNotFoundException || ex is ArgumentException || ex is InvalidCastException || ex is FormatException) {
             Debug.LogError("Failed to read AssetBundle '" + url + "': " + ex.Message);
             return null;
         }
     }
 
-    static Object CreateAsset(JsonElement a) {
+    static Object CreateAsset(JsonElement a, PrefabReader reader) {
         string assetName = a.GetProperty("name").GetString();
         Object asset;
         switch (a.GetProperty("type").GetString()) {
             case "GameObject":
-                var go = new GameObject(true);
-                go.Attach(new Transform());
-                asset = go;
+                asset = reader.ReadPrefab(a);
+                break;
+            case "AnimatorController":
+                asset = PrefabReader.ReadController(a);
                 break;
             case "TextAsset":
                 asset = new TextAsset(a.GetProperty("text").GetString());

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Application, a desktop player with settable version and a temp data folder.
+// Stand-in for the Unity engine (UnityEngine): Application, a phone player (Android unless the host sets another
+// platform) with settable version and a temp data folder.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -31,15 +32,10 @@ public static class Application {
     public static int targetFrameRate { get; set; } = -1;
     public static bool isPlaying => true;
     public static bool isEditor => false;
-    public static bool isMobilePlatform => false;
+    public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 
-    public static RuntimePlatform platform {
-        get {
-            if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
-            if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
-            return RuntimePlatform.LinuxPlayer;
-        }
-    }
+    // Settable by the host; Android, the app's target, by default.
+    public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
     public static string persistentDataPath => Folder("persistent");
     public static string temporaryCachePath => Folder("cache");
@@ -82,5 +78,6 @@ public static class Application {
     internal static void Reset() {
         version = "1.0.0";
         targetFrameRate = -1;
+        platform = RuntimePlatform.Android;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): EngineLoop is not Unity API. It is the host's frame loop and the
-// engine's object registry: Step() runs one frame (Start, FixedUpdate, Update, posted callbacks, coroutines,
-// LateUpdate, end of frame, deferred Destroy, scene loads); Reset() destroys every object and starts time over.
+// engine's object registry: Step() runs one frame (Start, FixedUpdate and trigger messages, Update, posted callbacks,
+// coroutines, LateUpdate, rendering messages, end of frame, deferred Destroy, scene loads); Reset() destroys every
+// object and starts time over.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +51,7 @@ public static class EngineLoop {
             while (Time.NextFixedStep()) {
                 try {
                     Broadcast("FixedUpdate");
+                    Physics.Step();
                     Coroutines.Resume(Coroutine.Phase.FixedUpdate);
                 } finally {
                     Time.EndFixedStep();
@@ -57,10 +59,12 @@ public static class EngineLoop {
             }
             Broadcast("Update");
             MainThreadContext.Instance.Run();
+            Animator.UpdateAll(Time.deltaTime);
             RunDestroyTimers();
             Coroutines.Resume(Coroutine.Phase.Update);
             Broadcast("LateUpdate");
             Camera.RenderAll();
+            Broadcast("OnRenderObject");
             Coroutines.Resume(Coroutine.Phase.EndOfFrame);
             while (pendingDestroy.Count > 0) {
                 Object victim = pendingDestroy[0];

@@ -21,6 +21,8 @@ public static class HostInput {
     public static bool LocationEnabledByUser { get; set; }
     public static LocationInfo Location { get; private set; }
 
+    static double lastFix;
+
     // Seconds since 1970 for sensor timestamps.
     internal static double Timestamp => (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds;
 
@@ -32,6 +34,7 @@ public static class HostInput {
         if (!pressed && held.Remove(key)) nextUp.Add(key);
     }
 
+    // Each fix gets a new, strictly increasing timestamp.
     public static void SetLocation(double latitude, double longitude, double altitude = 0, float horizontalAccuracy = 5f, float verticalAccuracy = 5f) {
         Location = new LocationInfo {
             latitude = (float)latitude,
@@ -39,7 +42,7 @@ public static class HostInput {
             altitude = (float)altitude,
             horizontalAccuracy = horizontalAccuracy,
             verticalAccuracy = verticalAccuracy,
-            timestamp = Timestamp,
+            timestamp = lastFix = Math.Max(Timestamp, lastFix + 0.001),
         };
     }
 

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Camera, a real perspective or orthographic projection between world,
 // viewport and screen points (view space: the camera's position and rotation; depth along its forward). Each frame,
-// after LateUpdate, every enabled camera sends OnPostRender to the scripts of its object.
+// after LateUpdate, a renderer whose bounds come into any enabled camera's view gets OnBecameVisible (OnBecameInvisible
+// when they leave every view), then every enabled camera sends OnPostRender to the scripts of its object.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
@@ -72,8 +74,31 @@ public class Camera : Behaviour {
         return ViewportToWorldPoint(new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z));
     }
 
+    static List<Renderer> visible = new List<Renderer>();
+
+    // A corner or the centre of the bounds within the view and between the clip planes.
+    bool Sees(Bounds b) {
+        for (int i = 0; i < 9; i++) {
+            var corner = new Vector3(i & 1, (i >> 1) & 1, i >> 2) * 2f - Vector3.one;
+            Vector3 p = WorldToViewportPoint(i == 8 ? b.center : b.center + Vector3.Scale(b.extents, corner));
+            if (p.x >= 0f && p.x <= 1f && p.y >= 0f && p.y <= 1f && p.z >= m_NearClipPlane && p.z <= m_FarClipPlane) return true;
+        }
+        return false;
+    }
+
     internal static void RenderAll() {
-        foreach (Camera c in Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.m_Depth).ToArray()) {
+        Camera[] cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.m_Depth).ToArray();
+        List<Renderer> seen = Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && cameras.Any(c => c.Sees(r.bounds))).ToList();
+        foreach (Renderer r in visible.Except(seen)) {
+            r.isVisible = false;
+            r.gameObject.SendMessage("OnBecameInvisible");
+        }
+        foreach (Renderer r in seen.Except(visible)) {
+            r.isVisible = true;
+            r.gameObject.SendMessage("OnBecameVisible");
+        }
+        visible = seen;
+        foreach (Camera c in cameras) {
             foreach (Component s in c.gameObject.components.ToArray()) {
                 if (c.enabled && s is MonoBehaviour mb && mb.isActiveAndEnabled) Messages.Send(mb, "OnPostRender");
             }

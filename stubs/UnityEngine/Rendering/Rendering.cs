@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): GL, Material, Renderer, RenderTexture and ParticleSystem holders
-// (nothing is drawn; the values are kept).
+// Stand-in for the Unity engine (UnityEngine): GL, Material, Renderer, RenderTexture and ParticleSystem (nothing is
+// drawn; the values are kept). Meshes are blank: a renderer's bounds are a unit cube at its position, scaled by
+// lossyScale; the cameras tell it when it becomes visible or invisible.
 namespace UnityEngine;
 
 public static class GL {
@@ -18,7 +19,19 @@ public class Material : Object {
     public bool SetPass(int pass) => true;
 }
 
-public class Renderer : Component { }
+public class Renderer : Component {
+    [SerializeField] bool m_Enabled = true;
+
+    public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+    public bool isVisible { get; internal set; }
+
+    public Bounds bounds {
+        get {
+            Vector3 s = transform.lossyScale;
+            return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+        }
+    }
+}
 
 public class MeshRenderer : Renderer { }
 
