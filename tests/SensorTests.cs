@@ -22,8 +22,9 @@ namespace Obtanix.Tests
             var text = root.Child("Text").Add<Text>();
             var h = root.Child("H").transform;
             var v = root.Child("V").transform;
+            var lines = new Material();
             root.Add<SensorTest.Test>("H", h, "V", v, "text", text, "gps", root.Child("GPS").Add<GPS>(),
-                "mobileGpsManager", root.Child("MobileGps").Add<MobileGpsManager>(), "lineMat", new Material());
+                "mobileGpsManager", root.Child("MobileGps").Add<MobileGpsManager>(), "lineMat", lines);
             root.SetActive(true);
 
             EngineLoop.Step();
@@ -32,6 +33,8 @@ namespace Obtanix.Tests
                 "\nAcceleration Magnitude : 1.2\nvalue : 0\n-----Stepped-----", text.text);
             Assert.Equal(12f, h.localScale.x);
             Assert.Equal(8f, v.localScale.z);
+            // The graphs are drawn after the frame's cameras, the red one last.
+            Assert.Equal(Color.red, lines.color);
             EngineLoop.Step();
             Assert.True(GPS.IsInitialized);
         }

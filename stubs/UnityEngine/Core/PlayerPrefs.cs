@@ -79,7 +79,9 @@ public static class PlayerPrefs {
     public static void Save() {
         lock (gate) {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+            // Written beside it and moved over it, so a process that dies meanwhile leaves the old file whole.
+            File.WriteAllText(FilePath + ".tmp", JsonSerializer.Serialize(Values));
+            File.Move(FilePath + ".tmp", FilePath, true);
         }
     }
 }

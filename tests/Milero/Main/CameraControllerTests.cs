@@ -1,3 +1,4 @@
+using Obtanix.Example;
 using Obtanix.Milero.Scenes.Main;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,7 @@ namespace Obtanix.Tests.Milero.Main
         public CameraControllerTests()
         {
             EngineLoop.Reset();
+            PlayerPrefs.DeleteAll();
         }
 
         static void Touch(params float[] xs)
@@ -28,13 +30,13 @@ namespace Obtanix.Tests.Milero.Main
         [Fact]
         public void DragTakesOverPastThirtyDegreesAndPinchZoomsWithinLimits()
         {
-            var root = Scene.Root("World");
-            var controller = root.CameraRig(gyro: true);
+            var root = MainSceneBuilder.Node("Main", null);
+            var controller = MainSceneBuilder.CameraRig(root);
             var eventCamera = controller.gameObject;
             var gyro = eventCamera.GetComponent<GyroCameraRotator>();
             var drag = eventCamera.GetComponent<DragCameraRotator>();
             var render = controller.Get<Camera>("renderCamera").gameObject;
-            root.SetActive(true);
+            root.gameObject.SetActive(true);
             EngineLoop.Step();
             Assert.True(gyro.IsActive);
 

@@ -1,3 +1,4 @@
+using Obtanix.Example;
 using Obtanix.Milero;
 using Obtanix.Milero.Scenes.Main.UI.Settings;
 using UnityEngine;
@@ -22,16 +23,12 @@ namespace Obtanix.Tests.Milero.Main
             settings.View2DDistance.Set(300);
             settings.View3DDistance.Set(120);
 
-            var root = Scene.Root("SettingsDialog");
-            var row = root.Child("CompassOffsetAngle");
-            var slider = row.Child("Slider").Add<Slider>();
-            var input = row.Child("Input").Add<InputField>();
-            row.Add<SliderSettingsRow>("slider", slider, "input", input, "minValue", -180, "maxValue", 180, "threshold", 5);
-            var toggle = root.Child("ScreenSleep").Add<Toggle>();
-            var ok = root.Child("OK").Add<Button>();
-            var dialog = root.Add<SettingsDialog>("compassOffsetAngleRow", row.GetComponent<SliderSettingsRow>(),
-                "screenSleepEnabledToggle", toggle, "okButton", ok);
-            root.SetActive(true);
+            // The dialog as the top menu bar's settings button makes it from its prefab.
+            var root = MainSceneBuilder.Node("Main", null);
+            var dialog = MainSceneBuilder.WorldUi(root).GetComponentInChildren<OrientatedPrefabSelector>(true).Instantiate<SettingsDialog>();
+            var row = dialog.Get<SliderSettingsRow>("compassOffsetAngleRow");
+            var slider = row.Get<Slider>("slider");
+            var input = row.Get<InputField>("input");
             EngineLoop.Step();
 
             Assert.Equal("20", input.text);
@@ -42,8 +39,8 @@ namespace Obtanix.Tests.Milero.Main
             input.text = "-42";
             Assert.Equal(138f / 360f, slider.value, 4);
 
-            toggle.Click();
-            ok.Click();
+            dialog.Get<Toggle>("screenSleepEnabledToggle").Click();
+            dialog.Get<Button>("okButton").Click();
             EngineLoop.Step();
 
             Assert.True(dialog == null);

@@ -1,4 +1,5 @@
 using System.Linq;
+using Obtanix.Example;
 using Obtanix.Milero.Scenes.Main;
 using Obtanix.Milero.Scenes.Main.UI;
 using UnityEngine;
@@ -18,12 +19,12 @@ namespace Obtanix.Tests.Milero.Main
         [Fact]
         public void ColourButtonCyclesNoneSepiaGrayscale()
         {
-            var root = Scene.Root("Main");
-            var render = root.CameraRig().Get<Camera>("renderCamera");
-            var bar = root.Child("TopMenuBar3D");
-            var colour = bar.Child("Colour").Add<Button>();
-            bar.Add<TopMenuBar3D>("view2dButton", bar.Child("View2D").Add<Button>(), "colorButton", colour, "spotActiveToggle", bar.Child("Spots").Add<Toggle>());
-            root.SetActive(true);
+            var root = MainSceneBuilder.Node("Main", null);
+            var render = MainSceneBuilder.CameraRig(root).Get<Camera>("renderCamera");
+            // The world view's spot icons follow the spot container, which the Main scene's world holds.
+            MainSceneBuilder.Node("Spots", root, typeof(SpotContainer));
+            var colour = MainSceneBuilder.WorldUi(root).GetComponentInChildren<TopMenuBar3D>(true).Get<Button>("colorButton");
+            root.gameObject.SetActive(true);
             var effects = new Behaviour[] { render.GetComponent<ColorCorrectionRamp>(), render.GetComponent<ColorCorrectionCurves>(), render.GetComponent<Grayscale>() };
 
             var seen = Enumerable.Range(0, 4).Select(_ =>
