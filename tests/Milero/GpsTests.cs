@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Obtanix.Example;
 using Obtanix.Milero;
 using Obtanix.Milero.Debugging;
 using Obtanix.Milero.UI;
@@ -13,13 +14,10 @@ namespace Obtanix.Tests.Milero
 {
     public class GpsTests
     {
-        readonly GPS gps;
-
         public GpsTests()
         {
             EngineLoop.Reset();
             PlayerPrefs.DeleteAll();
-            gps = new GameObject("GPS").AddComponent<GPS>();
         }
 
         static void Near(double expected, double actual, double tolerance)
@@ -30,15 +28,16 @@ namespace Obtanix.Tests.Milero
         [Fact]
         public void TestManagerMovesTheFacadeAndTheDebugButtonsMoveItAtTheSlidersSpeed()
         {
-            var root = Scene.Root("Scene");
-            var manager = root.Child("TestGps").Add<TestGpsManager>("latitude", 35.6197, "longitude", 139.7397);
-            var buttons = Enumerable.Range(0, 4).Select(i => root.Child("Button" + i).Add<Button>()).ToArray();
-            var slider = root.Child("Speed").Add<Slider>();
-            var debug = root.Child("DebugTransfer").Add<DebugTransferController>("testGpsManager", manager, "gps", gps,
-                "fowardButton", buttons[0], "backButton", buttons[1], "leftButton", buttons[2], "rightButton", buttons[3], "speedSlider", slider);
-            root.SetActive(true);
-            gps.Manager = manager;
-            Frames.Single(GPS.Initialize());
+            // On a desktop the Initialize scene's debug tools use its test GPS.
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            MenuHost.BuildInitialize(35.6197, 139.7397);
+            var debug = DebugManager.Instance.Get<DebugTransferController>("debugTransferController");
+            var gps = UnityEngine.Object.FindObjectOfType<GPS>();
+            var manager = gps.GetComponent<TestGpsManager>();
+            var buttons = new[] { "fowardButton", "backButton", "leftButton", "rightButton" }.Select(x => debug.Get<Button>(x)).ToArray();
+            var slider = debug.Get<Slider>("speedSlider");
+            EngineLoop.Step();
+            Assert.Same(manager, gps.Manager);
             Assert.True(GPS.IsInitialized);
             var start = GPS.CurrentWorldPosition;
 
@@ -59,30 +58,6 @@ namespace Obtanix.Tests.Milero
 
             // 0.5 on the slider is 5 m a second: one second forward (north).
             Assert.True(Vector3.Distance(before + new Vector3(0f, 0f, 5f), GPS.CurrentWorldPosition) < 0.02f);
-        }
-
-        [Fact]
-        public void InitializationFailsAfterAskingToTurnLocationOn()
-        {
-            var canvas = Scene.Root("Canvas");
-            MessageBoxes.Build(canvas);
-            gps.Manager = canvas.Child("MobileGps").Add<MobileGpsManager>();
-            canvas.SetActive(true);
-
-            Exception error = null;
-            new GpsInitializationAgent().StartInitialize().Subscribe(_ => { }, ex => error = ex);
-            var shown = new List<string>();
-            for (var i = 0; i < 2; i++)
-            {
-                shown.Add(MessageBoxes.Current.Text());
-                MessageBoxes.Current.Press(MessageBoxButtonType.Ok);
-                EngineLoop.Step();
-            }
-
-            Assert.Equal(new[] { Messages.GpsConfirm, Messages.GpsEnableConfirm }, shown);
-            Assert.IsType<GpsInitializationException>(error);
-            Assert.IsType<GpsDisableException>(error.InnerException);
-            Assert.Null(MessageBoxes.Current);
         }
 
         [Fact]

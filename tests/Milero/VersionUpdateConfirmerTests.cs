@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UniRx;
 using LitJson;
+using Obtanix.Example;
 using Obtanix.Milero;
 using Obtanix.Milero.Entities;
 using Obtanix.Milero.UI;
@@ -15,9 +16,7 @@ namespace Obtanix.Tests.Milero
         public VersionUpdateConfirmerTests()
         {
             EngineLoop.Reset();
-            var canvas = Scene.Root("Canvas");
-            MessageBoxes.Build(canvas);
-            canvas.SetActive(true);
+            MenuHost.BuildInitialize(35.5474, 139.7128);
         }
 
         static DatabaseVersionEntity Version(string version, string endOfSupport)
