@@ -14,17 +14,8 @@ public class Animator : Behaviour {
     float time;
     int lastFrame;
 
-    public RuntimeAnimatorController runtimeAnimatorController {
-        get { return m_Controller; }
-        set {
-            m_Controller = value;
-            behaviours = null;
-            state = -1;
-        }
-    }
-
     public void SetBool(string name, bool value) { bools[name] = value; }
-    public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
+    bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
     public T GetBehaviour<T>() where T : StateMachineBehaviour => Behaviours().OfType<T>().FirstOrDefault();
 
@@ -65,7 +56,7 @@ public class Animator : Behaviour {
         Send(b => b.OnStateEnter(this, Info(), 0));
     }
 
-    AnimatorStateInfo Info() => new AnimatorStateInfo(m_Controller.states[state].name, m_Controller.states[state].length, time);
+    AnimatorStateInfo Info() => new AnimatorStateInfo(m_Controller.states[state].name);
 
     void Send(Action<StateMachineBehaviour> call) {
         foreach (StateMachineBehaviour b in Behaviours()) {
@@ -90,14 +81,7 @@ public class RuntimeAnimatorController : Object {
 public struct AnimatorStateInfo {
     readonly string name;
 
-    internal AnimatorStateInfo(string name, float length, float time) {
-        this.name = name;
-        this.length = length;
-        normalizedTime = time / length;
-    }
-
-    public float length { get; }
-    public float normalizedTime { get; }
+    internal AnimatorStateInfo(string name) { this.name = name; }
 
     // The state's name, with or without the layer ("BaseLayer.Run" or "Run").
     public bool IsName(string name) => name == this.name || name == "BaseLayer." + this.name;

@@ -33,45 +33,7 @@ public class BoxCollider : Collider {
     [SerializeField] Vector3 m_Center;
     [SerializeField] Vector3 m_Size = Vector3.one;
 
-    public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-    public Vector3 size { get { return m_Size; } set { m_Size = value; } }
     public override Bounds bounds => WorldBox(m_Center, m_Size);
-}
-
-public class SphereCollider : Collider {
-    [SerializeField] Vector3 m_Center;
-    [SerializeField] float m_Radius = 0.5f;
-
-    public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-    public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
-    public override Bounds bounds {
-        get {
-            Vector3 s = transform.lossyScale;
-            float r = m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return new Bounds(transform.TransformPoint(m_Center), Vector3.one * (2f * r));
-        }
-    }
-}
-
-public class CapsuleCollider : Collider {
-    [SerializeField] Vector3 m_Center;
-    [SerializeField] float m_Radius = 0.5f;
-    [SerializeField] float m_Height = 2f;
-    [SerializeField] int m_Direction = 1;
-
-    public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-    public float radius { get { return m_Radius; } set { m_Radius = value; } }
-    public float height { get { return m_Height; } set { m_Height = value; } }
-    public int direction { get { return m_Direction; } set { m_Direction = value; } }
-
-    public override Bounds bounds {
-        get {
-            Vector3 size = Vector3.one * (2f * m_Radius);
-            size[m_Direction] = Mathf.Max(m_Height, 2f * m_Radius);
-            return WorldBox(m_Center, size);
-        }
-    }
 }
 
 public class Collision { }

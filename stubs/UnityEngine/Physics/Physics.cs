@@ -9,7 +9,6 @@ public struct RaycastHit {
     public Vector3 point { get; set; }
     public float distance { get; set; }
     public Collider collider { get; set; }
-    public Transform transform => collider != null ? collider.transform : null;
 }
 
 public static class Physics {
@@ -73,10 +72,8 @@ public static class Physics {
 
 public class Rigidbody : Component {
     [SerializeField] bool m_IsKinematic;
-    [SerializeField] bool m_UseGravity = true;
 
     public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-    public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
     public Vector3 velocity { get; set; }
     public Vector3 angularVelocity { get; set; }
 

@@ -89,14 +89,8 @@ public class Camera : Behaviour {
     internal static void RenderAll() {
         Camera[] cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.m_Depth).ToArray();
         List<Renderer> seen = Object.FindObjectsOfType<Renderer>().Where(r => r.enabled && cameras.Any(c => c.Sees(r.bounds))).ToList();
-        foreach (Renderer r in visible.Except(seen)) {
-            r.isVisible = false;
-            r.gameObject.SendMessage("OnBecameInvisible");
-        }
-        foreach (Renderer r in seen.Except(visible)) {
-            r.isVisible = true;
-            r.gameObject.SendMessage("OnBecameVisible");
-        }
+        foreach (Renderer r in visible.Except(seen)) r.gameObject.SendMessage("OnBecameInvisible");
+        foreach (Renderer r in seen.Except(visible)) r.gameObject.SendMessage("OnBecameVisible");
         visible = seen;
         foreach (Camera c in cameras) {
             foreach (Component s in c.gameObject.components.ToArray()) {

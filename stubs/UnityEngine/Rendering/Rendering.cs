@@ -23,7 +23,6 @@ public class Renderer : Component {
     [SerializeField] bool m_Enabled = true;
 
     public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-    public bool isVisible { get; internal set; }
 
     public Bounds bounds {
         get {
