@@ -30,9 +30,9 @@ public class ExplotionAtMouseclick : MonoBehaviour
             // クリックした画面位置を取得する
             Vector3 pos = Input.mousePosition;
 
-            // ScreenToWorldPoint reads z as the distance in front of the camera, and this object's
-            // z is used for it.
-            pos.z = this.transform.position.z;
+            // ScreenToWorldPoint reads z as the distance in front of the camera, so the click lies
+            // on this object's plane.
+            pos.z = this.transform.position.z - Camera.main.transform.position.z;
 
             // スクリーンポジションからワールドポジションに変換
             Vector3 clickPosition = Camera.main.ScreenToWorldPoint(pos);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Obtanix.Example;
@@ -5,6 +6,7 @@ using Obtanix.Milero;
 using Obtanix.Milero.Scenes;
 using Obtanix.Milero.Scenes.Main;
 using Obtanix.Milero.Scenes.Main.UI;
+using Obtanix.Milero.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -41,6 +43,46 @@ namespace Obtanix.Tests
             var begin = lines.LastIndexOf("transfer begins");
             Assert.True(begin > lines.IndexOf(states[2]) && lines.IndexOf("transfer ends: road section 3") > begin);
             Assert.Matches(@"^section 3 \(川崎 - 神奈川\), .* [1-9]\d* buildings$", states[4]);
+        }
+
+        [Fact]
+        public void AFailedTransferIsRetriedOnceItsErrorIsDismissed()
+        {
+            var ends = new List<string>();
+            Application.LogCallback log = (message, stack, type) =>
+            {
+                if (message.StartsWith("end load segument")) ends.Add(message);
+            };
+            var map = System.Environment.GetEnvironmentVariable("UNITY_HOST_MAP");
+            using (var host = Start.Main(35.5474, 139.7128))
+            {
+                Application.logMessageReceived += log;
+                try
+                {
+                    // The asset server can't be reached while the walk crosses 川崎.
+                    System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map.Replace("v2.3/=http://127.0.0.1:8080/", "v2.3/=http://127.0.0.1:9/"));
+                    foreach (var fix in new[] { new[] { 35.5395, 139.7075 }, new[] { 35.5311, 139.7029 }, new[] { 35.5290, 139.7008 } })
+                    {
+                        HostInput.SetLocation(fix[0], fix[1]);
+                        var until = Time.time + MenuHost.FixSeconds;
+                        EngineLoop.RunUntil(() => Time.time >= until || MessageBoxes.Current != null);
+                    }
+                    Assert.True(EngineLoop.RunUntil(() => MessageBoxes.Current != null));
+                    Assert.Equal("街道の移動に失敗しました。\nリトライします。", MessageBoxes.Current.Text());
+                    System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map);
+                    MessageBoxes.Current.Press(MessageBoxButtonType.Ok);
+                    Assert.True(EngineLoop.RunUntil(() => ends.Count > 0));
+                    Scene.Steps(10);
+                }
+                finally
+                {
+                    Application.logMessageReceived -= log;
+                    System.Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map);
+                }
+                Assert.Equal(3, RoadSectionManager.Instance.CurrentSection.Id);
+                Assert.Equal(new[] { "end load segument 3" }, ends);
+                Assert.Equal(new[] { "田中本陣跡", "鶴見橋", "神奈川台関門跡" }, SpotContainer.Instance.Spots.Select(x => x.Entity.Name1));
+            }
         }
 
         [Fact]

@@ -18,9 +18,9 @@ namespace Obtanix.Milero
         {
             return Observable.Create<Unit>(observer =>
             {
-                // Starting at alpha 1 means the fade-in begins fully covered.
+                // The fade-in starts clear and covers the screen over its duration.
                 return
-                   Fader.SetAlpha(1.0f)
+                   Fader.SetAlpha(0.0f)
                             .StartFade(isEnter: true, duration: 0.5f)
                             .AsUnitObservable()
                             .Subscribe(observer);

@@ -148,6 +148,7 @@ namespace SensorTest
         /// </summary>
         void OnRenderObject()
         {
+            totalGraphDrawer.Draw(Color.green);
             graphDrawer.Draw(Color.blue);
             rotaGraphDrawer.Draw(Color.red);
         }

@@ -68,7 +68,7 @@ namespace Obtanix.Tests.Milero
             fps.Calculate(p, 0.9f);
             Assert.Equal(515f, p.requiredGenerateInMerters, 2);
             // The range eases toward it from 100 m: two steps of 0.3 of the gap, each scaled by 1 - smaller / larger.
-            Assert.Equal(115.07f, p.generateInMerters, 1);
+            Assert.Equal(258.01f, p.generateInMerters, 1);
             Assert.Equal(3f * Mathf.Pow(0.9f, 15f), p.currentGenerateSpeed, 4);
             Assert.Equal(10, p.currentGenerateMaxCount);
         }

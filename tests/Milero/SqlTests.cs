@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Obtanix.Milero;
 using Obtanix.Milero.Entities;
@@ -49,6 +50,18 @@ namespace Obtanix.Tests.Milero
             Assert.Equal(2, Frames.Single(new ClosestRoadSectionIdQuerySql(new Location(35.5754, 139.7213)).Execute()));
             // The two nearest towns (5 and 6) have no section between them.
             Assert.Throws<SqlException>(() => Frames.Single(new ClosestRoadSectionIdQuerySql(new Location(35.4225, 139.5655)).Execute()));
+
+            // A device whose locale writes a decimal comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2, Frames.Single(new ClosestRoadSectionIdQuerySql(new Location(35.5754, 139.7213)).Execute()));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

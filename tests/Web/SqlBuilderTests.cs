@@ -1,4 +1,5 @@
 using Obtanix.Web.Sql;
+using Obtanix.Web.Sql.Predicates;
 using Xunit;
 
 namespace Obtanix.Tests.Web
@@ -28,6 +29,16 @@ namespace Obtanix.Tests.Web
             var query = SQL.From(SQL.Select("s.id"), SQL.As(inner, "s"));
 
             Assert.Equal("SELECT\ns.id\nFROM\n(\nSELECT\nid\nFROM\nt\nWHERE\nt.k IS NULL\n) AS s", query.ToString());
+        }
+
+        [Fact]
+        public void JoinedConditionsKeepTheirGroupingAndAMissingOneIsLeftOut()
+        {
+            var x = new PredicateBuilder();
+
+            Assert.Equal("(\na = 1 OR\nb = 2\n) AND\nc = 3", ((x.Equal("a", 1) | x.Equal("b", 2)) & x.Equal("c", 3)).ToString());
+            Assert.Equal("a = 1", (x.Equal("a", 1) & null).ToString());
+            Assert.Equal("a = 1", (x.Equal("a", 1) | null).ToString());
         }
     }
 }

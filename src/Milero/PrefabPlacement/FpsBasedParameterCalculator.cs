@@ -37,7 +37,7 @@ namespace Obtanix.Milero.PrefabPlacement
 			{
 				return num;
 			}
-			return LerpRecursive(a, num, t, count - 1);
+			return LerpRecursive(num, b, t, count - 1);
 		}
 	}
 }

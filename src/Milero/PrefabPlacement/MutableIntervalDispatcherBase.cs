@@ -42,7 +42,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 							// Example: three entries at 0.1 s give handle, wait 0.1 s, handle,
 							// wait 0.1 s, handle.
-							return set.Delay(TimeSpan.FromSeconds(itv));
+							return set.DelaySubscription(TimeSpan.FromSeconds(itv));
 						}))
 					.LastOrDefault();
 		}

@@ -3,6 +3,7 @@ using Obtanix.Web.Database;
 using Obtanix.Web.Sql;
 using Obtanix.Web.SqlClient;
 using System;
+using System.Globalization;
 using UniLinq;
 using System.Text;
 
@@ -143,12 +144,13 @@ namespace Obtanix.Milero.SQLs
 
 			public Query AsQuery()
 			{
-				// The location's numbers are written straight into the SQL text.
+				// The location's numbers are written straight into the SQL text, with a decimal point
+				// whatever the device's locale.
 				return SQL.From(
 					SQL.Select(
 						string.Format("{0} AS {1}", m.tkd_postTown.id, postTownId),
-						string.Format("ABS({0} - {1}) AS {2}", m.tkd_postTown.latitude, location.Latitude, latitudeOffset),
-						string.Format("ABS({0} - {1}) AS {2}", m.tkd_postTown.longitude, location.Longitude, longitudeOffset)),
+						string.Format(CultureInfo.InvariantCulture, "ABS({0} - {1}) AS {2}", m.tkd_postTown.latitude, location.Latitude, latitudeOffset),
+						string.Format(CultureInfo.InvariantCulture, "ABS({0} - {1}) AS {2}", m.tkd_postTown.longitude, location.Longitude, longitudeOffset)),
 					m.tkd_postTown);
 			}
 		}

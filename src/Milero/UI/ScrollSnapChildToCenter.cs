@@ -104,7 +104,7 @@ namespace Obtanix.Milero.UI
 
 		void BeginSnap(float lastDelta)
 		{
-			if(scrollRect.content.childCount == 0)
+			if(Children.Count() == 0)
 			{
 				return;
 			}

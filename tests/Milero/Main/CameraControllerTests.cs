@@ -43,6 +43,9 @@ namespace Obtanix.Tests.Milero.Main
             HostInput.MousePosition = new Vector3(500f, 600f);
             HostInput.SetKey(KeyCode.Mouse0, true);
             EngineLoop.Step();
+            // A small drag either way counts only its few degrees.
+            DragTo(510f);
+            Assert.True(gyro.IsActive);
             DragTo(440f);
             Assert.True(gyro.IsActive);
             DragTo(380f);

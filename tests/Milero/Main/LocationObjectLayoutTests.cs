@@ -28,6 +28,15 @@ namespace Obtanix.Tests.Milero.Main
                 var kawasaki = labels.First(x => x.Data.Text == "川崎宿");
                 var rokugo = labels.Single(x => x.Data.Text == "六郷川");
                 Assert.Equal(9.6f * (kawasaki.LocationWorldPosition - rokugo.LocationWorldPosition).x, (kawasaki.LocationUIPosition - rokugo.LocationUIPosition).x, 1);
+
+                // Deploying again while a pass runs keeps each label as it is until the next pass.
+                var shown = labels.Count(x => x.Visible);
+                layout.Deploy();
+                for (var i = 0; i < 10; i++)
+                {
+                    EngineLoop.Step();
+                    Assert.Equal(shown, labels.Count(x => x.Visible));
+                }
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Obtanix.Example;
 using Obtanix.Milero.Scenes.Main.UI;
@@ -59,6 +60,34 @@ namespace Obtanix.Tests.Milero.Main
             details[5].Get<Button>("descriptionTextButton").Click();
             MessageBoxes.Current.Press(MessageBoxButtonType.Yes);
             Assert.Equal(new[] { "https://www.example.jp/tokaido/spots/3", "tel://0300000003" }, EngineLoop.OpenedUrls);
+        }
+
+        [Fact]
+        public void DetailsStillLoadWhenThePicturesCannotBeRead()
+        {
+            MenuHost.BuildInitialize(35.5474, 139.7128);
+            var root = MainSceneBuilder.Node("Main", null);
+            MainSceneBuilder.CameraRig(root);
+            MainSceneBuilder.Dialogs(root);
+            root.gameObject.SetActive(true);
+            var spot = Frames.Single(new SpotEntitiesLoadSql(1).Execute()).Single(x => x.SpotId == 3);
+
+            // The database can't be reached while the dialog asks for the pictures, and can again by the details.
+            var map = Environment.GetEnvironmentVariable("UNITY_HOST_MAP");
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map.Replace("tourapp/=http://127.0.0.1:8080/", "tourapp/=http://127.0.0.1:9/"));
+            try
+            {
+                SpotInfoDialogLauncher.Instance.Launch(spot, root);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", map);
+            }
+
+            var dialog = root.GetComponentInChildren<SpotInfoDialog>();
+            var rows = dialog.GetComponentInChildren<SpotDetailFrame>().Get<Transform>("rowParent");
+            Assert.True(EngineLoop.RunUntil(() => rows.childCount == 6, 10f));
+            Assert.Null(dialog.GetComponentInChildren<SpotPictureFrame>().Get<Transform>("thumbnailParent").GetComponentInChildren<SpotPictureThumbnail>());
         }
     }
 }

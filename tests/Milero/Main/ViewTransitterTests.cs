@@ -20,11 +20,16 @@ namespace Obtanix.Tests.Milero.Main
                 var worldView = WorldView.Instance;
 
                 var covered = false;
+                var firstAlpha = -1f;
+                Observable.EveryUpdate().Select(_ => Object.FindObjectOfType<Fader>()).First(x => x != null)
+                    .Subscribe(x => firstAlpha = x.GetComponent<CanvasGroup>().alpha);
                 var states = Frames.Collect(ViewTransitter.Transition(ViewId.View2D).Do(x =>
                 {
                     if (x.State == TransitState.Transitting) covered = Object.FindObjectOfType<Fader>().GetComponent<CanvasGroup>().alpha == 1f;
                 }));
                 Assert.Equal(new[] { TransitState.BeginEffect, TransitState.Transitting, TransitState.EndEffect }, states.Select(x => x.State));
+                // The fade starts clear and covers the screen over its half second.
+                Assert.InRange(firstAlpha, 0f, 0.5f);
                 Assert.True(covered);
                 EngineLoop.Step();
                 Assert.Null(Object.FindObjectOfType<Fader>());

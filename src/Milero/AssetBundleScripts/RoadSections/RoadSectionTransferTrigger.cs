@@ -39,9 +39,9 @@ namespace Obtanix.Milero.AssetBundleScripts.RoadSections {
     }
 
     void Start() {
-      target.OnTriggerEnterAsObservable().Subscribe(OnTargetTriggerEnter);
-      target.OnTriggerStayAsObservable().Subscribe(OnTargetTriggerStay);
-      target.OnTriggerExitAsObservable().Subscribe(OnTargetTriggerExit);
+      target.OnTriggerEnterAsObservable().Subscribe(OnTargetTriggerEnter).AddTo(this);
+      target.OnTriggerStayAsObservable().Subscribe(OnTargetTriggerStay).AddTo(this);
+      target.OnTriggerExitAsObservable().Subscribe(OnTargetTriggerExit).AddTo(this);
     }
 
     void OnTargetTriggerEnter(Collider collider) {

@@ -58,9 +58,8 @@ namespace Obtanix.Milero.Scenes.Main
 			}
 			else
 			{
-				// Adds the magnitude of the delta's euler angles, which are in 0..360, so a small
-				// negative drag counts as nearly 360.
-				this.TotalIgnoredEulerAngleMagnitude += deltaRot.eulerAngles.magnitude;
+				// Adds the angle the delta would turn, whichever way the drag goes.
+				this.TotalIgnoredEulerAngleMagnitude += Quaternion.Angle( Quaternion.identity , deltaRot );
 			}
 		}
 

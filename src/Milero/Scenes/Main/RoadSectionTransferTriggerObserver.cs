@@ -100,7 +100,8 @@ namespace Obtanix.Milero.Scenes.Main
                     return Obtanix.Milero.UI.MessageBoxLaunch
                         .ShowErrorMessageStream(this, "街道の移動に失敗しました。\nリトライします。")
                         .Do(x => Transfer(sectionId))
-                        .AsUnitObservable();
+                        .AsUnitObservable()
+                        .IgnoreElements();
                 })
                 .DoOnError(ex => Debug.LogError(ex))
                 .Subscribe(_ =>

@@ -24,8 +24,7 @@ namespace Obtanix.Milero.Scenes.Main
         {
             get
             {
-                // Every read makes a new read-only wrapper; callers should hold or dispose the
-                // subscription.
+                // Every read makes a new read-only wrapper; callers should dispose it when done.
                 return InternalInstance.requiredViewId.ToReadOnlyReactiveProperty();
             }
         }

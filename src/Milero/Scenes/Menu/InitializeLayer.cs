@@ -145,8 +145,8 @@ namespace Obtanix.Milero.Scenes.Menu
 
         /// <summary>
         /// Emits true to continue and false when the user does not continue. A missing-version
-        /// error shows a message and completes with no value. Other errors show a message and still
-        /// propagate to the caller.
+        /// error shows a message and completes with no value. Other errors show a message and also
+        /// complete with no value.
         /// </summary>
         IObservable<bool> CheckVersion()
         {
@@ -191,7 +191,7 @@ namespace Obtanix.Milero.Scenes.Menu
                 {
                     MessageBoxLaunch.ShowErrorMessage(this, "存在しないバージョンです。 : \n" + Application.version);
                 })
-                .DoOnError((Exception ex) =>
+                .CatchIgnore((Exception ex) =>
                 {
                     MessageBoxLaunch.ShowErrorMessage(this, ex.Message);
                 });

@@ -46,11 +46,11 @@ namespace Obtanix.Web.Sql.Predicates {
 		}
 
 		public static Predicate operator &(Predicate p1, Predicate p2) {
-			return p1 == null ? p2 : new PredicateContainer(p1, p2, "AND");
+			return p1 == null ? p2 : p2 == null ? p1 : new PredicateContainer(p1, p2, "AND");
 		}
 
 		public static Predicate operator |(Predicate p1, Predicate p2) {
-			return p1 == null ? p2 : new PredicateContainer(p1, p2, "OR");
+			return p1 == null ? p2 : p2 == null ? p1 : new PredicateContainer(p1, p2, "OR");
 		}
 
 		public static implicit operator string(Predicate predicate) {
@@ -205,8 +205,17 @@ namespace Obtanix.Web.Sql.Predicates {
 
 		private string ConcatStringValue {
 			get {
-				return string.Format("{1} {2}{0}{3}", SQLFormat.NewLine, p1, expression, p2);
+				return string.Format("{1} {2}{0}{3}", SQLFormat.NewLine, Operand(p1), expression, Operand(p2));
 			}
+		}
+
+		/// <summary>
+		/// An operand joined by the other word (OR inside AND, AND inside OR) is bracketed, so it
+		/// keeps its grouping.
+		/// </summary>
+		private Predicate Operand(Predicate p) {
+			var container = p as PredicateContainer;
+			return container != null && container.expression != expression ? p.Bind() : p;
 		}
 	}
 

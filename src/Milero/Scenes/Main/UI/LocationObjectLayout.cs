@@ -51,12 +51,17 @@ namespace Obtanix.Milero.Scenes.Main.UI
 				if (currentStream == null)
 				{
 					PreUpdate();
+					// The pass keeps this buffer; a Set while it runs makes its result stale.
+					ObjectDescription[] buffer = descriptionBuffer;
 					currentStream = Observable.Start(delegate
 					{
-						UpdateVisibleBuffer();
+						UpdateVisibleBuffer(buffer);
 					}).ObserveOnMainThread().Do(delegate
 					{
-						PostUpdate();
+						if (buffer == descriptionBuffer)
+						{
+							PostUpdate();
+						}
 						currentStream = null;
 					})
 						.Select((Unit x) => Unit.Default);
@@ -81,14 +86,12 @@ namespace Obtanix.Milero.Scenes.Main.UI
 				}
 			}
 
-			private void UpdateVisibleBuffer()
+			private void UpdateVisibleBuffer(ObjectDescription[] descriptionBuffer)
 			{
-				// The buffer is taken once: Set may refill the list and replace the buffer while this runs.
-				ObjectDescription[] descriptionBuffer = this.descriptionBuffer, list = descriptionBuffer;
-				for (int i = 0; i < list.Count() - 1; i++)
+				for (int i = 0; i < descriptionBuffer.Length - 1; i++)
 				{
 					ObjectDescription objectDescription = descriptionBuffer[i];
-					for (int j = i + 1; j < list.Count(); j++)
+					for (int j = i + 1; j < descriptionBuffer.Length; j++)
 					{
 						ObjectDescription objectDescription2 = descriptionBuffer[j];
 						// A hidden object still hides others later in the list, unless they ask to

@@ -47,8 +47,8 @@ namespace Obtanix.Milero.Scenes.Main.UI
             // why these steps run in sequence.
             yield return StartCoroutine(LoadPicturePathInfo());
 
-            // If the picture query failed, picturePathInfos is still null here and Count throws.
-            if (picturePathInfos.Count() > 0)
+            // If the picture query failed, picturePathInfos is still null and no picture is shown.
+            if (picturePathInfos != null && picturePathInfos.Count() > 0)
             {
                 // The first picture is the info frame thumbnail; only the rest go to the picture
                 // frame.

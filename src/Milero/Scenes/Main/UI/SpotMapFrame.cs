@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Obtanix.Milero.Entities;
 using UnityEngine;
@@ -75,12 +76,12 @@ namespace Obtanix.Milero.Scenes.Main.UI
             var q = new StringBuilder(baseUrl);
 
             q.AppendFormat("key={0}", "YOUR_GOOGLE_STATIC_MAP_API_KEY");
-            q.AppendFormat("&center={0},{1}", latitude, longitude);
+            q.AppendFormat(CultureInfo.InvariantCulture, "&center={0},{1}", latitude, longitude);
             q.AppendFormat("&zoom={0}", zoom);
             q.AppendFormat("&size={0}x{1}", width, height);
             q.AppendFormat("&scale={0}", scale);
             // %7C is the URL-encoded "|" that separates marker options.
-            q.AppendFormat("&markers=size:{0}%7Ccolor:{1}%7C{2},{3}", "mid", "red", latitude, longitude);
+            q.AppendFormat(CultureInfo.InvariantCulture, "&markers=size:{0}%7Ccolor:{1}%7C{2},{3}", "mid", "red", latitude, longitude);
             q.AppendFormat("&language={0}", "ja");
             q.AppendFormat("&sensor={0}", sensor ? "true" : "false");
             return q.ToString();
@@ -90,6 +91,12 @@ namespace Obtanix.Milero.Scenes.Main.UI
         {
             var www = new WWW(url);
             yield return www;
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError(www.error);
+                yield break;
+            }
 
             // Skips applying the result if the Image was destroyed during the download.
             if (this.image != null)

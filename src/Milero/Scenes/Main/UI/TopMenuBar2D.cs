@@ -58,7 +58,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
             // Drops any earlier subscription so repeated loads don't stack handlers.
             requiredViewIdObserve.Clear();
 
-            ViewTransitter.RequiredViewId.Subscribe(id =>
+            ViewTransitter.RequiredViewId.AddTo(requiredViewIdObserve).Subscribe(id =>
             {
                 // Shows the 3D button only while GPS places the user inside the 3D area.
                 view3dButton.gameObject.SetActive(id == ViewId.View3D);
