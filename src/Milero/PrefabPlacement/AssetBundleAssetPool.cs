@@ -40,15 +40,15 @@ namespace Obtanix.Milero.PrefabPlacement
 			{
 				string[] names = bundle.GetAllAssetNames();
 				onProgress(0f);
-				float totalProgress = 0f;
+				float completedCount = 0f;
 				// All assets load concurrently; progress counts completions, so with 4 names it
 				// steps 0, 0.25, 0.5, 0.75, 1 regardless of order.
 				return names.Select((string x) => Observable.FromCoroutine(() => StoreCore(x))).Select(delegate(IObservable<Unit> x)
 				{
 					return x.DoOnCompleted(delegate
 					{
-						totalProgress += 1f;
-						onProgress(totalProgress / names.Count());
+						completedCount += 1f;
+						onProgress(completedCount / names.Count());
 					});
 				}).Merge().LastOrDefault()
 					.Subscribe(observer);
@@ -62,8 +62,7 @@ namespace Obtanix.Milero.PrefabPlacement
 			// Every asset is expected to be a GameObject; anything else leaves asset null and the
 			// next line throws.
 			GameObject asset = req.asset as GameObject;
-			Transform[] componentsInChildren = asset.transform.GetComponentsInChildren<Transform>(true);
-			foreach (Transform transform in componentsInChildren)
+			foreach (Transform transform in asset.transform.GetComponentsInChildren<Transform>(true))
 			{
 				transform.gameObject.isStatic = true;
 			}

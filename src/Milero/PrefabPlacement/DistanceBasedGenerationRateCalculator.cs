@@ -27,49 +27,49 @@ namespace Obtanix.Milero.PrefabPlacement
 
 		public float CalculateOptimized(float generateInMerters)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			float num = 0f;
-			Vector2 a = new Vector2(float.MinValue, float.MinValue);
-			Vector2 b = new Vector2(float.MaxValue, float.MaxValue);
-			Vector3 a2 = positionSelector();
-			IPlacementObjectEntryInfo[] array = (from x in map.AllEntryInfo
+			bool anyInRange = false;
+			bool anyOutOfRange = false;
+			float inRangeCount = 0f;
+			Vector2 boundsMax = new Vector2(float.MinValue, float.MinValue);
+			Vector2 boundsMin = new Vector2(float.MaxValue, float.MaxValue);
+			Vector3 center = positionSelector();
+			IPlacementObjectEntryInfo[] generatedEntries = (from x in map.AllEntryInfo
 				where x.IsGenerated
 				select x).ToArray();
-			foreach (IPlacementObjectEntryInfo placementObjectEntryInfo in array)
+			foreach (IPlacementObjectEntryInfo entry in generatedEntries)
 			{
-				Vector3 position = placementObjectEntryInfo.Placement.Position;
+				Vector3 position = entry.Placement.Position;
 				// Generated objects inside the radius count toward coverage; those outside widen
 				// the bounding box instead.
-				if (Vector3.Distance(position, a2) < generateInMerters)
+				if (Vector3.Distance(position, center) < generateInMerters)
 				{
-					num += 1f;
-					flag = true;
+					inRangeCount += 1f;
+					anyInRange = true;
 					continue;
 				}
 				// The box uses x and y only, not z.
-				a.x = Math.Max(position.x, a.x);
-				a.y = Math.Max(position.y, a.y);
-				b.x = Math.Min(position.x, b.x);
-				b.y = Math.Min(position.y, b.y);
-				flag2 = true;
+				boundsMax.x = Math.Max(position.x, boundsMax.x);
+				boundsMax.y = Math.Max(position.y, boundsMax.y);
+				boundsMin.x = Math.Min(position.x, boundsMin.x);
+				boundsMin.y = Math.Min(position.y, boundsMin.y);
+				anyOutOfRange = true;
 			}
-			float num2 = 1f;
-			float num3 = 1f;
-			if (flag)
+			float coverageRate = 1f;
+			float clusterRate = 1f;
+			if (anyInRange)
 			{
 				// Divides by all entries, generated or not; e.g. 30 in range of 100 entries gives
 				// 0.3.
-				num2 = num / (float)map.AllEntryInfo.Count();
+				coverageRate = inRangeCount / map.AllEntryInfo.Count();
 			}
-			if (flag2)
+			if (anyOutOfRange)
 			{
-				Vector2 vector = a - b;
-				float num4 = Math.Max(vector.x, vector.y);
+				Vector2 size = boundsMax - boundsMin;
+				float spread = Math.Max(size.x, size.y);
 				// Spread of 100 with radius 50 gives 1 - 100/150 ≈ 0.33; no spread gives 1.
-				num3 = 1f - num4 / (num4 + generateInMerters);
+				clusterRate = 1f - spread / (spread + generateInMerters);
 			}
-			return (num2 + num3) / 2f;
+			return (coverageRate + clusterRate) / 2f;
 		}
 	}
 }

@@ -14,9 +14,9 @@ namespace Obtanix.Milero.PrefabPlacement
 
 		public void Calculate(PrefabObjectGeneratorParameter p, float currentGenerationRate)
 		{
-			float num = fpsSelector();
+			float fps = fpsSelector();
 			// Fps at or below minFps gives t = 0 (minimum range); at or above maxFps gives t = 1.
-			float t = Mathf.Clamp((num - p.minFps) / (p.maxFps - p.minFps), 0f, 1f);
+			float t = Mathf.Clamp((fps - p.minFps) / (p.maxFps - p.minFps), 0f, 1f);
 			p.requiredGenerateInMerters = p.generateInMerterMin + (p.generateInMerterMax - p.generateInMerterMin) * t;
 			p.generateInMerters = LerpRecursive(p.generateInMerters, p.requiredGenerateInMerters, 0.3f, 2);
 			// The rate to the 15th power keeps speed near zero until the rate is close to 1, e.g.
@@ -29,15 +29,15 @@ namespace Obtanix.Milero.PrefabPlacement
 		{
 			// Step size shrinks as a and b approach each other, so the range drifts rather than
 			// jumps; a of zero gives an infinite ratio.
-			float a2 = Mathf.Abs(b / a);
-			a2 = ((!(a2 > 1f)) ? a2 : (1f / a2));
-			a2 = 1f - a2;
-			float num = a + (b - a) * t * a2;
+			float ratio = Mathf.Abs(b / a);
+			ratio = ((!(ratio > 1f)) ? ratio : (1f / ratio));
+			ratio = 1f - ratio;
+			float next = a + (b - a) * t * ratio;
 			if (count <= 1)
 			{
-				return num;
+				return next;
 			}
-			return LerpRecursive(num, b, t, count - 1);
+			return LerpRecursive(next, b, t, count - 1);
 		}
 	}
 }

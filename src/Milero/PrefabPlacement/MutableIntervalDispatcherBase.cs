@@ -36,13 +36,13 @@ namespace Obtanix.Milero.PrefabPlacement {
 						res.SelectMany(_ => {
 							// The interval is read at the moment each step starts, so frame-rate
 							// changes affect the steps that remain.
-							var itv = intervalSelector();
+							var interval = intervalSelector();
 							// 0以下は Delay 書けないので、即座に
-							if (itv <= 0f) return set;
+							if (interval <= 0f) return set;
 
 							// Example: three entries at 0.1 s give handle, wait 0.1 s, handle,
 							// wait 0.1 s, handle.
-							return set.DelaySubscription(TimeSpan.FromSeconds(itv));
+							return set.DelaySubscription(TimeSpan.FromSeconds(interval));
 						}))
 					.LastOrDefault();
 		}

@@ -38,10 +38,10 @@ namespace Obtanix.Milero.PrefabPlacement
 			generateDispatcher = new PrefabGenerationDispatcher(this.map);
 			destroyDispatcher = new PrefabDestructionDispatcher(this.map);
 			parameter = new PrefabObjectGeneratorParameter();
-			DistanceBasedGenerationRateCalculator distanceBasedGenerationRateCalculator = new DistanceBasedGenerationRateCalculator(this.map, () => SingletonBehaviour<MainScene>.Instance.Player.Position);
-			FpsBasedParameterCalculator fpsBasedParameterCalculator = new FpsBasedParameterCalculator(() => SingletonBehaviour<AppMain>.Instance.AverageFps);
-			PeriodicParameterCalculationScheduler periodicParameterCalculationScheduler = new PeriodicParameterCalculationScheduler(fpsBasedParameterCalculator, distanceBasedGenerationRateCalculator);
-			periodicParameterCalculationScheduler.Schedule(parameter).AddTo(observe);
+			DistanceBasedGenerationRateCalculator rateCalculator = new DistanceBasedGenerationRateCalculator(this.map, () => MainScene.Instance.Player.Position);
+			FpsBasedParameterCalculator parameterCalculator = new FpsBasedParameterCalculator(() => AppMain.Instance.AverageFps);
+			PeriodicParameterCalculationScheduler scheduler = new PeriodicParameterCalculationScheduler(parameterCalculator, rateCalculator);
+			scheduler.Schedule(parameter).AddTo(observe);
 		}
 
 		private void Clear()
@@ -62,11 +62,11 @@ namespace Obtanix.Milero.PrefabPlacement
 			{
 				float meaters = parameter.generateInMerters;
 				int maxCount = parameter.currentGenerateMaxCount;
-				return GetDestroyAndGenerateSetsStream(meaters, maxCount, SingletonBehaviour<MainScene>.Instance.Player.Position).SelectMany(delegate(IPlacementObjectEntryInfo[][] x)
+				return GetDestroyAndGenerateSetsStream(meaters, maxCount, MainScene.Instance.Player.Position).SelectMany(delegate(IPlacementObjectEntryInfo[][] sets)
 				{
-					IObservable<Unit> source = destroyDispatcher.Execute(x[0], () => parameter.currentGenerateSpeed);
-					IObservable<Unit> other = generateDispatcher.Execute(x[1], () => parameter.currentGenerateSpeed);
-					return source.Merge(other).LastOrDefault();
+					IObservable<Unit> destruction = destroyDispatcher.Execute(sets[0], () => parameter.currentGenerateSpeed);
+					IObservable<Unit> generation = generateDispatcher.Execute(sets[1], () => parameter.currentGenerateSpeed);
+					return destruction.Merge(generation).LastOrDefault();
 				}).Subscribe(observer);
 			}));
 		}
@@ -75,8 +75,7 @@ namespace Obtanix.Milero.PrefabPlacement
 		{
 			return Observable.Create<IPlacementObjectEntryInfo[][]>(delegate(IObserver<IPlacementObjectEntryInfo[][]> observer)
 			{
-				IPlacementObjectEntryInfo[][] destroyAndGenerateSets = GetDestroyAndGenerateSets(meaters, maxCount, position);
-				observer.OnNext(destroyAndGenerateSets);
+				observer.OnNext(GetDestroyAndGenerateSets(meaters, maxCount, position));
 				observer.OnCompleted();
 				return Disposable.Empty;
 			}).SubscribeOn(Scheduler.ThreadPool).ObserveOnMainThread();
@@ -84,19 +83,19 @@ namespace Obtanix.Milero.PrefabPlacement
 
 		private IPlacementObjectEntryInfo[][] GetDestroyAndGenerateSets(float meaters, int maxCount, Vector3 position)
 		{
-			IPlacementObjectEntryInfo[] array = map.AllEntryInfo.ToArray();
-			IPlacementObjectEntryInfo[] destroyItems = (from x in array
+			IPlacementObjectEntryInfo[] entries = map.AllEntryInfo.ToArray();
+			IPlacementObjectEntryInfo[] destroyItems = (from x in entries
 				where x.IsGenerated && Vector3.Distance(x.Placement.Position, position) > meaters
 				orderby -Vector3.Distance(x.Placement.Position, position)
 				select x).Take(maxCount).ToArray();
-			IPlacementObjectEntryInfo[] item = (from x in array
+			IPlacementObjectEntryInfo[] generateItems = (from x in entries
 				where !x.IsGenerated && Vector3.Distance(x.Placement.Position, position) < meaters
 				orderby Vector3.Distance(x.Placement.Position, position)
 				select x).Take(maxCount).ToArray();
 			return new IPlacementObjectEntryInfo[][]
 			{
 				destroyItems,
-				item
+				generateItems
 			};
 		}
 
@@ -107,12 +106,12 @@ namespace Obtanix.Milero.PrefabPlacement
 			// start area fills at once.
 			float meaters = parameter.generateInMerterMin * 8f;
 			int maxCount = int.MaxValue;
-			IPlacementObjectEntryInfo[][] destroyAndGenerateSets = GetDestroyAndGenerateSets(meaters, maxCount, SingletonBehaviour<MainScene>.Instance.Player.Position);
-			IObservable<Unit> source = destroyDispatcher.ExecuteImmediate(destroyAndGenerateSets[0]);
-			IObservable<Unit> other = generateDispatcher.ExecuteImmediate(destroyAndGenerateSets[1]);
+			IPlacementObjectEntryInfo[][] destroyAndGenerateSets = GetDestroyAndGenerateSets(meaters, maxCount, MainScene.Instance.Player.Position);
+			IObservable<Unit> destruction = destroyDispatcher.ExecuteImmediate(destroyAndGenerateSets[0]);
+			IObservable<Unit> generation = generateDispatcher.ExecuteImmediate(destroyAndGenerateSets[1]);
 			// Destruction runs one frame ahead of generation; automatic placement starts only
 			// after both finish.
-			source.DelayFrame(1).SelectMany(other).SelectMany(StartAutoPlacement())
+			destruction.DelayFrame(1).SelectMany(generation).SelectMany(StartAutoPlacement())
 				.Subscribe()
 				.AddTo(gpsObserve);
 		}

@@ -24,7 +24,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 			DoImmediate(parameter);
 
 			// Paramter の計算
-			var d1 = Observable
+			var parameterTimer = Observable
 				.Create<Unit>(observer => {
 					return Observable
 						.IntervalFrame(1)
@@ -37,7 +37,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 				});
 
 			// 生成レートの計算
-			var d2 = Observable
+			var rateTimer = Observable
 				.Create<Unit>(observer => {
 					return Observable
 						.Interval(TimeSpan.FromSeconds(0.5))
@@ -53,7 +53,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 
 			// Disposing the result stops both timers.
-			return new CompositeDisposable(d1, d2);
+			return new CompositeDisposable(parameterTimer, rateTimer);
 		}
 
 		private void CalculateGenerationRate(PrefabObjectGeneratorParameter parameter) {

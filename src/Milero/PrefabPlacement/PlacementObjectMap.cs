@@ -30,7 +30,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 			/// Entry names come from the prefab, so names repeat; only InstanceId tells entries
 			/// apart.
 			/// </summary>
-			public string Name { get { var p = Placement; return p.PrefabName; } }
+			public string Name { get { return Placement.PrefabName; } }
 			public GameObject GameObject { get; set; }
 			public bool IsGenerated { get { return GameObject != null; } }
 
@@ -50,7 +50,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 		private readonly List<EntryRoot> roots;
 
-		private readonly Dictionary<PlacementObjectEntryDescription, IPlacementObjectEntryInfo> dic
+		private readonly Dictionary<PlacementObjectEntryDescription, IPlacementObjectEntryInfo> entries
 			= new Dictionary<PlacementObjectEntryDescription, IPlacementObjectEntryInfo>();
 
 		public PlacementObjectMap(PrefabPlacement placement, ILoader<string, UnityEngine.Object> loader, Transform parent) {
@@ -65,14 +65,14 @@ namespace Obtanix.Milero.PrefabPlacement {
 				foreach (var elem in root.Placement.Elements) {
 					var e = new Entry() { Placement = elem, Root = root };
 					// Ids are new GUIDs, so two identical elements still get two separate entries.
-					dic.Add(e.Description, e);
+					entries.Add(e.Description, e);
 				}
 			}
 		}
 
 		/// <summary>全部の配置情報</summary>
 		public IEnumerable<IPlacementObjectEntryInfo> AllEntryInfo {
-			get { return dic.Values; }
+			get { return entries.Values; }
 		}
 
 		/// <summary>配置済みエントリーから親を作る</summary>
@@ -90,7 +90,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 		public IObservable<Unit> Load(PlacementObjectEntryDescription description) {
 			// A description not in the map throws KeyNotFoundException.
-			var entry = dic[description] as Entry;
+			var entry = entries[description] as Entry;
 
 			// Loading an entry twice does nothing the second time.
 			if (entry.IsGenerated) {
@@ -99,16 +99,16 @@ namespace Obtanix.Milero.PrefabPlacement {
 			}
 
 			return loader.Load(entry.Name)
-				.SelectMany(obj => GenerateObject(entry, obj));
+				.SelectMany(asset => GenerateObject(entry, asset));
 		}
 
-		private IObservable<Unit> GenerateObject(Entry entry, UnityEngine.Object obj) {
+		private IObservable<Unit> GenerateObject(Entry entry, UnityEngine.Object asset) {
 
 			// A loaded asset that is not a GameObject is skipped; the entry stays ungenerated and
 			// the call still succeeds.
-			var go = obj as GameObject;
+			var go = asset as GameObject;
 			if (go != null) {
-				var generated = MonoBehaviour.Instantiate(obj as GameObject);
+				var generated = MonoBehaviour.Instantiate(go);
 				// The stored world position and rotation are set after parenting, so the holder's
 				// transform does not shift them. The stored lossy scale is applied as local scale,
 				// so it matches only while the holder chain has unit scale.
@@ -125,7 +125,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 		}
 
 		public IObservable<Unit> Destroy(PlacementObjectEntryDescription description) {
-			Entry entry = dic[description] as Entry;
+			Entry entry = entries[description] as Entry;
 
 			// Destroying an ungenerated entry does nothing; clearing GameObject lets it be loaded
 			// again.
@@ -145,7 +145,7 @@ namespace Obtanix.Milero.PrefabPlacement {
 				GameObject.Destroy(root.GameObject);
 			}
 			roots.Clear();
-			dic.Clear();
+			entries.Clear();
 		}
 	}
 

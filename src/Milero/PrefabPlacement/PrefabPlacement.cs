@@ -28,8 +28,8 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 			writer.WritePropertyName("Roots");
 			writer.WriteArrayStart();
-			foreach (PrefabPlacementRoot pp in Roots)
-				pp.WriteJson(writer);
+			foreach (PrefabPlacementRoot root in Roots)
+				root.WriteJson(writer);
 			writer.WriteArrayEnd();
 
 			writer.WriteObjectEnd();

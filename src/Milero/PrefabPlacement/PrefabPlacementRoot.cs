@@ -49,8 +49,8 @@ namespace Obtanix.Milero.PrefabPlacement {
 
 			writer.WritePropertyName("Prefabs");
 			writer.WriteArrayStart();
-			foreach (PrefabPlacementElement pp in Elements) {
-				pp.WriteJson(writer);
+			foreach (PrefabPlacementElement element in Elements) {
+				element.WriteJson(writer);
 			}
 			writer.WriteArrayEnd();
 
