@@ -86,7 +86,7 @@ namespace Obtanix.Milero
 				AverageFps = deltaTimes.Count() / deltaTimes.Sum();
 			}
 
-			Screen.sleepTimeout = Singleton<UserSettings>.Instance.ScreenSleepEnabled.Get() ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = UserSettings.Instance.ScreenSleepEnabled.Get() ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep;
 		}
 
 		public void StartUnloadUnusedAssetRoutine()

@@ -27,7 +27,7 @@ namespace Obtanix.Milero
 
 		IObservable<Unit> Confirm(string message)
 		{
-			return RxUtility.Create(() => SingletonBehaviour<MessageBoxLauncher>.Instance
+			return RxUtility.Create(() => MessageBoxLauncher.Instance
 				.Open(MessageBoxType.Ok, message, MessageBoxSize.Large, 24)
 				.AsUnitObservable());
 		}

@@ -13,9 +13,9 @@ namespace Obtanix.Milero
 		public T Instantiate<T>() where T : UnityEngine.Object
 		{
 			// Strictly wider than tall picks landscape; a square screen gets portrait.
-			bool flag = (float)Screen.width / (float)Screen.height > 1f;
+			bool isLandscape = (float)Screen.width / Screen.height > 1f;
 			// Throws if the chosen prefab lacks a component of type T.
-			return UnityEngine.Object.Instantiate<GameObject>((!flag) ? portrait : landscape).GetComponent<T>();
+			return UnityEngine.Object.Instantiate<GameObject>((!isLandscape) ? portrait : landscape).GetComponent<T>();
 		}
 	}
 }

@@ -22,19 +22,19 @@ namespace Obtanix.Milero {
 					var assetBundlePath = GetRoadSectionAssetBundlePath(sectionId);
 
 
-					return Singleton<AssetBundleStoreManager>.Instance
+					return AssetBundleStoreManager.Instance
 						.RegisterEntry(GetRoadSectionAssetBundlePath(sectionId), GetRoadSectionAssetBundleManifestName(sectionId))
 						.SelectMany(_ => {
 							var loader = new Loaders.RoadSectionResourceLoader(assetBundlePath, sectionId);
-							var f = loader.Load(progress);
+							var loaded = loader.Load(progress);
 
 							// When the debug flag is set, a successful load is turned into a pack
 							// error, so the error path can be tested.
 							if (Debug_throw) {
-								f = f.SelectMany(x => Observable.Throw<Loaders.RoadSectionResource>(new AssetBundleException("inner")));
+								loaded = loaded.SelectMany(x => Observable.Throw<Loaders.RoadSectionResource>(new AssetBundleException("inner")));
 							}
 
-							return f;
+							return loaded;
 						})
 						.Catch<Loaders.RoadSectionResource, AssetBundleException>(ex => {
 							Debug.LogError(ex);
@@ -49,7 +49,7 @@ namespace Obtanix.Milero {
 			/// </summary>
 			public void Unload(int sectionId) {
 				var assetBundlePath = GetRoadSectionAssetBundlePath(sectionId);
-				Singleton<AssetBundleStoreManager>.Instance.UnloadAll(assetBundlePath);
+				AssetBundleStoreManager.Instance.UnloadAll(assetBundlePath);
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace Obtanix.Milero {
 		public class CommonResourceHandler {
 			public IObservable<Loaders.CommonResource> Load(IProgress<ProgressContext<string>> progress) {
 				return Observable.Create<Loaders.CommonResource>(observer => {
-					return Singleton<AssetBundleStoreManager>.Instance
+					return AssetBundleStoreManager.Instance
 						.RegisterEntry(CommonAssetBundlePath, CommonAssetBundleManifestName)
 						.SelectMany(_ => {
 							var loader = new Loaders.CommonResourceLoader(CommonAssetBundlePath);
@@ -66,7 +66,7 @@ namespace Obtanix.Milero {
 							// to register it again. Unused assets are then cleared before the
 							// result is passed on.
 							return loader.Load(progress)
-								.DoOnCompleted(() => Singleton<AssetBundleStoreManager>.Instance.UnloadAll(CommonAssetBundlePath))
+								.DoOnCompleted(() => AssetBundleStoreManager.Instance.UnloadAll(CommonAssetBundlePath))
 								.SelectMany(res => Resources.UnloadUnusedAssets().AsObservable().Select(__ => res));
 						})
 						.Catch<Loaders.CommonResource, AssetBundleException>(ex => {
@@ -84,7 +84,7 @@ namespace Obtanix.Milero {
 			public IObservable<Sprite> Load(Entities.SpotPictureEntity spotPictrueEntity, IProgress<ProgressContext<string>> progress = null) {
 				return Observable.Create<Sprite>(observer => {
 					// Uses the shared pack but does not unload it afterward.
-					return Singleton<AssetBundleStoreManager>.Instance
+					return AssetBundleStoreManager.Instance
 						.RegisterEntry(CommonAssetBundlePath, CommonAssetBundleManifestName)
 						.SelectMany(_ => {
 							var loader = new Loaders.SpotPictureResourceLoader(spotPictrueEntity, CommonAssetBundlePath);

@@ -89,7 +89,7 @@ namespace Obtanix.Milero
 							CurrentResource = result.Resource;
 							transitEnd.OnNext(Unit.Default);
 						})
-						.Do(__ => SingletonBehaviour<ResourceManager>.Instance.RoadSection.Unload(CurrentSection.Id))
+						.Do(__ => ResourceManager.Instance.RoadSection.Unload(CurrentSection.Id))
 						.DoOnCompleted(() => Resources.UnloadUnusedAssets())
 						.AsUnitObservable()
 				);
@@ -112,7 +112,7 @@ namespace Obtanix.Milero
 				// The reference is cleared before UnloadUnusedAssets so the old resource is not
 				// held and can be freed.
 				CurrentResource = null;
-				SingletonBehaviour<ResourceManager>.Instance.RoadSection.Unload(CurrentSection.Id);
+				ResourceManager.Instance.RoadSection.Unload(CurrentSection.Id);
 				return Resources.UnloadUnusedAssets().AsObservable().AsUnitObservable();
 			});
 		}
@@ -152,7 +152,7 @@ namespace Obtanix.Milero
 						progress = new Progress<ProgressContext<string>>(_ => { });
 					}
 
-					return SingletonBehaviour<ResourceManager>.Instance.RoadSection.Load(sectionId, progress);
+					return ResourceManager.Instance.RoadSection.Load(sectionId, progress);
 				});
 			}
 		}

@@ -109,42 +109,39 @@ namespace Obtanix.Milero
 		public IObservable<Response> Load(IProgress<ProgressContext<string>> progressNotifier)
 		{
 			// Progress is split in two halves: bundle download first, then asset extraction.
-			IProgress<ProgressContext<string>>[] progs = progressNotifier.GetDividedProgress(2);
-			IObservable<Response> result = from entities in LoadSpotEntities()
-				from x in LoadSpotAssetBundles(progs[0])
+			IProgress<ProgressContext<string>>[] progresses = progressNotifier.GetDividedProgress(2);
+			return from entities in LoadSpotEntities()
+				from x in LoadSpotAssetBundles(progresses[0])
 					select new
 					{
 						entities = entities,
 						AssetBundle = x.AssetBundle
 					} into x
-					from reqs in LoadSpotAssets(x.entities, x.AssetBundle, progs[1])
+					from reqs in LoadSpotAssets(x.entities, x.AssetBundle, progresses[1])
 						select new Response(x.entities, (from req in reqs
 							where req != null
 							select req).ToDictionary((SpotAssetLoadRequest req) => req.SpotId, (SpotAssetLoadRequest req) => req.InnerRequest.Asset));
-			return result;
 		}
 
 		private IObservable<SpotEntity[]> LoadSpotEntities()
 		{
-			SpotEntitiesLoadSql spotEntitiesLoadSql = new SpotEntitiesLoadSql(sectionId);
-			return spotEntitiesLoadSql.Execute();
+			return new SpotEntitiesLoadSql(sectionId).Execute();
 		}
 
 		private IObservable<IAssetBundleLoadResponse> LoadSpotAssetBundles(IProgress<ProgressContext<string>> progressNotifier)
 		{
-			Progress<float> progressNotifier2 = new Progress<float>(delegate(float x)
+			Progress<float> progressReporter = new Progress<float>(delegate(float x)
 			{
-				progressNotifier.Report(new ProgressContext<string>(x, "スポットデータロード中"));
+				progressNotifier.Report(new ProgressContext<string>(x, LoadingMessages.SpotAssetBundle));
 			});
-			return Singleton<AssetBundleStoreManager>.Instance.Load(assetBundlePath, "assetbundlespot/architectures/prefabs", progressNotifier2).WhenCompleted();
+			return AssetBundleStoreManager.Instance.Load(assetBundlePath, "assetbundlespot/architectures/prefabs", progressReporter).WhenCompleted();
 		}
 
 		private IObservable<SpotAssetLoadRequest[]> LoadSpotAssets(SpotEntity[] entities, AssetBundle assetBundle, IProgress<ProgressContext<string>> progressNotifier)
 		{
-			int num = entities.Count();
 			// With no entities CombineLatest would never emit, so an empty result is returned
 			// directly.
-			if (num == 0)
+			if (entities.Count() == 0)
 			{
 				return Observable.Return(new SpotAssetLoadRequest[0]);
 			}
@@ -157,8 +154,7 @@ namespace Obtanix.Milero
 				if (xs.Any((SpotAssetLoadRequest x) => x != null && !x.IsCompleted))
 				{
 					float progress = xs.Average((SpotAssetLoadRequest x) => (x == null) ? 1f : x.Progress);
-					ProgressContext<string> value = new ProgressContext<string>(progress, "スポットデータ展開中");
-					progressNotifier.Report(value);
+					progressNotifier.Report(new ProgressContext<string>(progress, LoadingMessages.SpotAsset));
 				}
 			}).LastOrDefault()
 				where xs.All((SpotAssetLoadRequest x) => x == null || x.IsCompleted)

@@ -68,7 +68,7 @@ namespace Obtanix.Milero
 				return;
 			}
 
-			var heading = Input.compass.trueHeading + Singleton<UserSettings>.Instance.CompassOffsetAngle.Get();
+			var heading = Input.compass.trueHeading + UserSettings.Instance.CompassOffsetAngle.Get();
 			var delta = Quaternion.AngleAxis(heading, Vector3.up) * Vector3.forward * sensor.CurrentWalkingMetersPerSecond * Time.deltaTime;
 			currentLocation = GpsInfo.GetLocation(GpsInfo.GetWorldPosition(currentLocation) + delta);
 		}

@@ -60,7 +60,7 @@ namespace Obtanix.Milero.Loaders
         {
             var progressReporter = new Progress<float>(p =>
             {
-                progress.Report(new ProgressContext<string>(p, "地図データ展開中"));
+                progress.Report(new ProgressContext<string>(p, LoadingMessages.MapAsset));
             });
             return AssetBundleStoreManager.Instance.Load(assetBundlePath, MapAssetBundlePath, progressReporter)
                 .WhenCompleted()
@@ -81,7 +81,7 @@ namespace Obtanix.Milero.Loaders
             return loader.LoadAssetAsync(MapAssetName)
                 .DoOnProgress(res =>
                 {
-                    progress.Report(new ProgressContext<string>(res.Progress, "地図データ展開中"));
+                    progress.Report(new ProgressContext<string>(res.Progress, LoadingMessages.MapAsset));
                 })
                 .WhenCompleted()
                 .Select(x => x.Asset)
@@ -101,7 +101,7 @@ namespace Obtanix.Milero.Loaders
         {
             var progressReporter = new Progress<float>(p =>
             {
-                progress.Report(new ProgressContext<string>(p, "建物データロード中"));
+                progress.Report(new ProgressContext<string>(p, LoadingMessages.CommonArchitectureAssetBundle));
             });
             return AssetBundleStoreManager.Instance.Load(assetBundlePath, CommonArchitectureAssetBundlePath,
                     progressReporter)
@@ -123,7 +123,7 @@ namespace Obtanix.Milero.Loaders
         {
             return CommonAssetPool.Instance.StoreArchitectures(
                 resource.CommonArchitectureAssetBundle,
-                p => { progress.Report(new ProgressContext<string>(p, "建物データ展開中")); });
+                p => { progress.Report(new ProgressContext<string>(p, LoadingMessages.ArchitectureAsset)); });
         }
         #endregion
     }

@@ -64,7 +64,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> PrefabsAssetBundleStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAssetBundle(PrefabAssetBundleName, "地形データロード中", progress)
+            return LoadAssetBundle(PrefabAssetBundleName, LoadingMessages.TerrainAssetBundle, progress)
                 .Do(x =>
                 {
                     resource.PrefabsAssetBundle = x;
@@ -74,7 +74,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> TerrainAssetStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAsset(resource.PrefabsAssetBundle, TerrainAssetName, "地形データ展開中", progress)
+            return LoadAsset(resource.PrefabsAssetBundle, TerrainAssetName, LoadingMessages.TerrainAsset, progress)
                 .Do(x =>
                 {
                     resource.TerrainPrefab = x;
@@ -84,7 +84,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> RouteAssetStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAsset(resource.PrefabsAssetBundle, RouteAssetName, "経路データ展開中", progress)
+            return LoadAsset(resource.PrefabsAssetBundle, RouteAssetName, LoadingMessages.RouteAsset, progress)
                 .Do(x =>
                 {
                     resource.RoutePrefab = x;
@@ -94,7 +94,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> RoadSectionTransferTriggerAssetBundleStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAssetBundle(RoadSectionTransferTriggerAssetBundleName, "データロード中", progress)
+            return LoadAssetBundle(RoadSectionTransferTriggerAssetBundleName, LoadingMessages.OtherAssetBundle, progress)
                 .Do(x =>
                 {
                     resource.RoadSectionTransferTriggerAssetBundle = x;
@@ -104,7 +104,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> RoadSectionTransferTriggerAssetsStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAllAssets(resource.RoadSectionTransferTriggerAssetBundle, "データ展開中", progress)
+            return LoadAllAssets(resource.RoadSectionTransferTriggerAssetBundle, LoadingMessages.OtherAsset, progress)
                 .Do(x =>
                 {
                     resource.RoadSectionTransferTriggerPrefabs = x;
@@ -119,7 +119,7 @@ namespace Obtanix.Milero.Loaders
         private IObservable<Unit> DecorationPrefabAssetBundleStream(IProgress<ProgressContext<string>> progress)
         {
             return
-                LoadAssetBundle(DecorationPrefabAssetBundleName, "データロード中", progress)
+                LoadAssetBundle(DecorationPrefabAssetBundleName, LoadingMessages.OtherAssetBundle, progress)
                     .Do(x =>
                     {
                         resource.DecorationPrefabAssetBundle = x;
@@ -137,12 +137,12 @@ namespace Obtanix.Milero.Loaders
             // empty array lets loading continue and keeps DecorationPrefabs non-null for callers.
             if (resource.DecorationPrefabAssetBundle == null)
             {
-                progress.Report(new ProgressContext<string>(1f, "データ展開中"));
+                progress.Report(new ProgressContext<string>(1f, LoadingMessages.OtherAsset));
                 resource.DecorationPrefabs = new Object[0];
                 return Observable.Empty<Unit>();
             }
 
-            return LoadAllAssets(resource.DecorationPrefabAssetBundle, "データ展開中", progress)
+            return LoadAllAssets(resource.DecorationPrefabAssetBundle, LoadingMessages.OtherAsset, progress)
                 .Do(x =>
                 {
                     resource.DecorationPrefabs = x;
@@ -152,7 +152,7 @@ namespace Obtanix.Milero.Loaders
 
         private IObservable<Unit> PlacementInfoAssetBundleStream(IProgress<ProgressContext<string>> progress)
         {
-            return LoadAssetBundle(PlacementInfoAssetBundleName, "建物位置データロード中", progress)
+            return LoadAssetBundle(PlacementInfoAssetBundleName, LoadingMessages.PlacementInfoAssetBundle, progress)
                 .Do(x =>
                 {
                     resource.PlacementInfoAssetBundle = x;
@@ -164,7 +164,7 @@ namespace Obtanix.Milero.Loaders
         {
             // The placement info is stored as a text asset holding JSON, which is parsed with
             // LitJson and wrapped in a PrefabPlacement.
-            return LoadAsset(resource.PlacementInfoAssetBundle, ArchitecturePlacementInfoAssetName, "建物位置データ展開中", progress)
+            return LoadAsset(resource.PlacementInfoAssetBundle, ArchitecturePlacementInfoAssetName, LoadingMessages.PlacementInfoAsset, progress)
                 .Select(x => x as TextAsset) // 配置情報は、TextAsset
                 .Select(x => JsonMapper.ToObject(x.text))
                 .Select(x => new PrefabPlacement.PrefabPlacement(x))
