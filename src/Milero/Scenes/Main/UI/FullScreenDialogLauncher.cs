@@ -18,18 +18,18 @@ namespace Obtanix.Milero.Scenes.Main.UI
 		public void Launch()
 		{
 			dialog.transform.SetParent(parent, false);
-			SingletonBehaviour<AppMain>.Instance.LockScreenOrientation(true);
+			AppMain.Instance.LockScreenOrientation(true);
 			// Rendering stops only once the dialog reports it is open, so the map stays drawn
 			// during the opening transition.
 			dialog.Opened += delegate
 			{
-				SingletonBehaviour<CameraController>.Instance.EnableRendering = false;
+				CameraController.Instance.EnableRendering = false;
 			};
 			dialog.BeforeClose += delegate
 			{
-				SingletonBehaviour<AppMain>.Instance.LockScreenOrientation(false);
+				AppMain.Instance.LockScreenOrientation(false);
 				// Rendering comes back only if the 3D view is current when the dialog closes.
-				SingletonBehaviour<CameraController>.Instance.EnableRendering = ViewTransitter.CurrentId == ViewId.View3D;
+				CameraController.Instance.EnableRendering = ViewTransitter.CurrentId == ViewId.View3D;
 			};
 			dialog.Open();
 		}

@@ -38,15 +38,15 @@ namespace Obtanix.Milero.Scenes.Main.UI
 		private void UpdateHorizontalAccuracy()
 		{
 			float horizontalAccuracy = GPS.HorizontalAccuracy;
-			Canvas componentInParent = GetComponentInParent<Canvas>();
+			Canvas canvas = GetComponentInParent<Canvas>();
 			// The accuracy, in world units, is measured from the world origin along x. The
 			// distance between the two UI points is the radius on screen.
-			Vector3 a = componentInParent.transform.InverseTransformPoint(SingletonBehaviour<MapView>.Instance.MapController.WorldToUIPosition(Vector3.zero));
-			Vector3 b = componentInParent.transform.InverseTransformPoint(SingletonBehaviour<MapView>.Instance.MapController.WorldToUIPosition(new Vector3(horizontalAccuracy, 0f, 0f)));
-			float num = Vector3.Distance(a, b);
+			Vector3 originPoint = canvas.transform.InverseTransformPoint(MapView.Instance.MapController.WorldToUIPosition(Vector3.zero));
+			Vector3 accuracyPoint = canvas.transform.InverseTransformPoint(MapView.Instance.MapController.WorldToUIPosition(new Vector3(horizontalAccuracy, 0f, 0f)));
+			float radius = Vector3.Distance(originPoint, accuracyPoint);
 			// The size is the diameter, so a 5-unit accuracy that maps to 40 UI units gives an
 			// 80×80 image.
-			horizontalAccuracyImage.rectTransform.SetSize(new Vector2(num * 2f, num * 2f));
+			horizontalAccuracyImage.rectTransform.SetSize(new Vector2(radius * 2f, radius * 2f));
 		}
 	}
 }

@@ -35,16 +35,14 @@ namespace Obtanix.Milero.Scenes.Main.UI
 		{
 			Layout.Clear();
 			// The list is copied to an array before destroying, and then cleared.
-			LocationLabel[] array = locationLabels.ToArray();
-			foreach (LocationLabel locationLabel in array)
+			foreach (LocationLabel locationLabel in locationLabels.ToArray())
 			{
-				UnityEngine.Object.Destroy(locationLabel.gameObject);
+				Destroy(locationLabel.gameObject);
 			}
 			locationLabels.Clear();
-			SpotIcon[] array2 = spotIcons.ToArray();
-			foreach (SpotIcon spotIcon in array2)
+			foreach (SpotIcon spotIcon in spotIcons.ToArray())
 			{
-				UnityEngine.Object.Destroy(spotIcon.gameObject);
+				Destroy(spotIcon.gameObject);
 			}
 			spotIcons.Clear();
 		}
@@ -91,7 +89,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 			locationLabels.AddRange(res.Select(delegate(LocationInfoLoadResult x)
 			{
 				LocationLabelData data = new LocationLabelData(x.FontSize, x.FontColor, GpsInfo.GetWorldPosition(x.Latitude, x.Longitude), x.Name, x.Priority);
-				LocationLabel locationLabel = UnityEngine.Object.Instantiate(locationLabelPrefab);
+				LocationLabel locationLabel = Instantiate(locationLabelPrefab);
 				locationLabel.transform.SetParent(Layout.transform, false);
 				locationLabel.Initialize(data);
 				return locationLabel;
@@ -103,15 +101,15 @@ namespace Obtanix.Milero.Scenes.Main.UI
 			spotIcons.AddRange(res.Select(delegate(SpotEntity x)
 			{
 				Spot data = new Spot(x, GpsInfo.GetWorldPosition(x.Latitude, x.Longitude));
-				SpotIcon spotIcon = UnityEngine.Object.Instantiate(spotIconPrefab);
+				SpotIcon spotIcon = Instantiate(spotIconPrefab);
 				spotIcon.transform.SetParent(Layout.transform, false);
 				spotIcon.Initialize(data);
 				spotIcon.Clicked += delegate
 				{
 					// The dialog's parent is found at click time, using the canvas the icon sits
 					// under then.
-					Transform trans = spotIcon.GetComponentInParent<Canvas>().transform;
-					SingletonBehaviour<SpotInfoDialogLauncher>.Instance.Launch(spotIcon.SpotData, trans);
+					Transform parent = spotIcon.GetComponentInParent<Canvas>().transform;
+					SpotInfoDialogLauncher.Instance.Launch(spotIcon.SpotData, parent);
 				};
 				return spotIcon;
 			}));

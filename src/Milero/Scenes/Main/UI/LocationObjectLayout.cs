@@ -24,7 +24,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 				public bool ShouldShowIfOverlapped { get; set; }
 			}
 
-			private List<ILocationObject> list = new List<ILocationObject>();
+			private List<ILocationObject> objects = new List<ILocationObject>();
 
 			private ObjectDescription[] descriptionBuffer = new ObjectDescription[0];
 
@@ -33,16 +33,16 @@ namespace Obtanix.Milero.Scenes.Main.UI
 			public void Set(IEnumerable<ILocationObject> source)
 			{
 				Clear();
-				list.AddRange(source);
+				objects.AddRange(source);
 				// Sorted by descending priority, so a higher-priority object wins an overlap
 				// against anything after it.
-				list.Sort((ILocationObject x1, ILocationObject x2) => x2.Priority.CompareTo(x1.Priority));
-				descriptionBuffer = new ObjectDescription[list.Count()];
+				objects.Sort((ILocationObject x1, ILocationObject x2) => x2.Priority.CompareTo(x1.Priority));
+				descriptionBuffer = new ObjectDescription[objects.Count()];
 			}
 
 			public void Clear()
 			{
-				list.Clear();
+				objects.Clear();
 			}
 
 			public void Update()
@@ -75,50 +75,50 @@ namespace Obtanix.Milero.Scenes.Main.UI
 			/// </summary>
 			private void PreUpdate()
 			{
-				for (int i = 0; i < list.Count(); i++)
+				for (int i = 0; i < objects.Count(); i++)
 				{
 					descriptionBuffer[i] = new ObjectDescription
 					{
-						Rect = list[i].MapRect,
+						Rect = objects[i].MapRect,
 						Visible = true,
-						ShouldShowIfOverlapped = list[i].ShouldShowIfOverlapped
+						ShouldShowIfOverlapped = objects[i].ShouldShowIfOverlapped
 					};
 				}
 			}
 
-			private void UpdateVisibleBuffer(ObjectDescription[] descriptionBuffer)
+			private void UpdateVisibleBuffer(ObjectDescription[] buffer)
 			{
-				for (int i = 0; i < descriptionBuffer.Length - 1; i++)
+				for (int i = 0; i < buffer.Length - 1; i++)
 				{
-					ObjectDescription objectDescription = descriptionBuffer[i];
-					for (int j = i + 1; j < descriptionBuffer.Length; j++)
+					ObjectDescription earlier = buffer[i];
+					for (int j = i + 1; j < buffer.Length; j++)
 					{
-						ObjectDescription objectDescription2 = descriptionBuffer[j];
+						ObjectDescription later = buffer[j];
 						// A hidden object still hides others later in the list, unless they ask to
 						// stay visible when overlapped.
-						if (!objectDescription.Visible && objectDescription2.ShouldShowIfOverlapped)
+						if (!earlier.Visible && later.ShouldShowIfOverlapped)
 						{
 							continue;
 						}
-						if (!objectDescription2.Visible)
+						if (!later.Visible)
 						{
 							continue;
 						}
-						if (objectDescription.Rect.Overlaps(objectDescription2.Rect))
+						if (earlier.Rect.Overlaps(later.Rect))
 						{
-							objectDescription2.Visible = false;
+							later.Visible = false;
 						}
 						// The struct is a copy, so the change is written back to the buffer.
-						descriptionBuffer[j] = objectDescription2;
+						buffer[j] = later;
 					}
 				}
 			}
 
 			private void PostUpdate()
 			{
-				for (int i = 0; i < list.Count(); i++)
+				for (int i = 0; i < objects.Count(); i++)
 				{
-					list[i].Visible = descriptionBuffer[i].Visible;
+					objects[i].Visible = descriptionBuffer[i].Visible;
 				}
 			}
 		}

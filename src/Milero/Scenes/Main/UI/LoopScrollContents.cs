@@ -30,10 +30,10 @@ namespace Obtanix.Milero.Scenes.Main.UI
         private void Start()
         {
             // A zero-size sibling at this object's position serves as the scroll content.
-            var st = new GameObject("ScrollTarget");
-            st.transform.SetParent(this.transform.parent, false);
+            var scrollTargetObject = new GameObject("ScrollTarget");
+            scrollTargetObject.transform.SetParent(this.transform.parent, false);
             this.rectTransform = this.transform as RectTransform;
-            this.scrollTarget = st.AddComponent<RectTransform>();
+            this.scrollTarget = scrollTargetObject.AddComponent<RectTransform>();
             this.scrollTarget.sizeDelta = Vector2.zero;
             this.scrollTarget.position = this.transform.position;
             this.scroll.content = this.scrollTarget;
@@ -67,15 +67,15 @@ namespace Obtanix.Milero.Scenes.Main.UI
             // The first scroll takes the current position as its baseline, giving a zero move.
             prevTargetPos = prevTargetPos ?? this.scrollTarget.position;
 
-            var d = this.scrollTarget.position - prevTargetPos.Value;
+            var move = this.scrollTarget.position - prevTargetPos.Value;
             // Vertical movement is discarded. A proxy move of (12, 5) shifts the children by (12,
             // 0).
-            d = new Vector3(d.x, 0.0f);
+            move = new Vector3(move.x, 0.0f);
 
-            foreach (RectTransform content in this.rectTransform)
+            foreach (RectTransform child in this.rectTransform)
             {
                 // Each direct child is moved, never this object itself.
-                content.transform.position += d;
+                child.transform.position += move;
             }
 
             prevTargetPos = this.scrollTarget.position;

@@ -44,7 +44,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
             foreach (RectTransform child in rectTransform)
             {
-                child.transform.position += (Vector3)difference;
+                child.transform.position += difference;
             }
         }
     }

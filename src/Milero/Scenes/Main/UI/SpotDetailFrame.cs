@@ -26,8 +26,8 @@ namespace Obtanix.Milero.Scenes.Main.UI
         {
             this.CreateRow("住所", info.Address, this.rowPrefab);
 
-            var url = this.CreateRow("URL", info.Url, this.clickableRowPrefab);
-            url.DescriptionClicked += this.OnUrlClicked;
+            var urlRow = this.CreateRow("URL", info.Url, this.clickableRowPrefab);
+            urlRow.DescriptionClicked += this.OnUrlClicked;
 
             foreach (var row in info.Details)
             {
@@ -36,27 +36,27 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
             if (!string.IsNullOrEmpty(info.PhoneNumber))
             {
-                var tel = this.CreateRow("電話番号", info.PhoneNumber, this.clickableRowPrefab);
-                tel.DescriptionClicked += this.OnTelClicked;
+                var telRow = this.CreateRow("電話番号", info.PhoneNumber, this.clickableRowPrefab);
+                telRow.DescriptionClicked += this.OnTelClicked;
             }
         }
 
         private void OnUrlClicked(SpotDetailInfoRow row)
         {
             // Opens only after a Yes answer. The URL is read from the row at click time.
-            SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.YesNo, "Webページを開きます。", MessageBoxSize.Small, 28)
+            MessageBoxLauncher.Instance.Open(MessageBoxType.YesNo, Messages.WebPageConfirm, MessageBoxSize.Small, 28)
                 .Where(x => x == MessageBoxResult.Yes)
                 .Subscribe(x => Application.OpenURL(row.Description));
         }
 
         private void OnTelClicked(SpotDetailInfoRow row)
         {
-            SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.YesNo, "電話をかけます。", MessageBoxSize.Small, 28)
+            MessageBoxLauncher.Instance.Open(MessageBoxType.YesNo, Messages.TellConfirm, MessageBoxSize.Small, 28)
                 .Where(x => x == MessageBoxResult.Yes)
                 .Subscribe(x =>
                 {
-                    var num = Regex.Replace(row.Description, "[^\\d]", string.Empty);
-                    var url = string.Format("tel://{0}", num);
+                    var digits = Regex.Replace(row.Description, "[^\\d]", string.Empty);
+                    var url = string.Format("tel://{0}", digits);
                     Debug.Log("open url --- " + url);
                     Application.OpenURL(url);
                 });

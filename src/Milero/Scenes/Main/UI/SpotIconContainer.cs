@@ -36,21 +36,21 @@ namespace Obtanix.Milero.Scenes.Main.UI
         {
             foreach (var spot in spots)
             {
-                var img = Instantiate(this.spotIconPrefab);
+                var icon = Instantiate(this.spotIconPrefab);
                 // worldPositionStays false keeps the prefab's local layout under the container.
-                img.transform.SetParent(this.transform, false);
-                img.Initialize(spot);
-                this.spotIcons.Add(img);
+                icon.transform.SetParent(this.transform, false);
+                icon.Initialize(spot);
+                this.spotIcons.Add(icon);
             }
         }
 
         private void DeleteSpotIcons()
         {
-            foreach (var si in this.spotIcons)
+            foreach (var icon in this.spotIcons)
             {
                 // Destroy is deferred to the end of the frame, but the list is cleared at once, so
                 // old icons are never enumerated again.
-                Destroy(si.gameObject);
+                Destroy(icon.gameObject);
             }
             this.spotIcons.Clear();
         }

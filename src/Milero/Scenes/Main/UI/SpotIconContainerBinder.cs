@@ -12,12 +12,12 @@ namespace Obtanix.Milero.Scenes.Main.UI
         {
             this.iconContainer = this.GetComponentRequired<SpotIconContainer>();
 
-            var sc = SpotContainer.Instance;
+            var spotContainer = SpotContainer.Instance;
             // Rebuilds the icons on every spot deployment. AddTo ends the subscription when this
             // object is destroyed.
-            sc.Deployed.Subscribe(_ =>
+            spotContainer.Deployed.Subscribe(_ =>
             {
-                this.iconContainer.Deploy(sc.Spots);
+                this.iconContainer.Deploy(spotContainer.Spots);
             }).AddTo(this);
         }
     }

@@ -9,11 +9,11 @@ namespace Obtanix.Milero.Scenes.Main.UI
     {
         private CompositeDisposable fadeObservation = new CompositeDisposable();
 
-        private CanvasGroup cg;
+        private CanvasGroup canvasGroup;
 
         private void Awake()
         {
-            this.cg = this.GetComponentRequired<CanvasGroup>();
+            this.canvasGroup = this.GetComponentRequired<CanvasGroup>();
             this.fadeObservation.AddTo(this);
 
             var icon = this.GetComponentRequired<SpotIcon>();
@@ -23,12 +23,12 @@ namespace Obtanix.Milero.Scenes.Main.UI
             {
                 e.Handled = true;
             };
-            icon.VisibleChanged += icon2 =>
+            icon.VisibleChanged += changedIcon =>
             {
                 // Disposes any fade still running, so reversing mid-fade cannot leave two fades
                 // fighting over the same CanvasGroup.
                 this.fadeObservation.Clear();
-                this.cg.SetActiveWithFade(icon2.Visible, 0.2f)
+                this.canvasGroup.SetActiveWithFade(changedIcon.Visible, 0.2f)
                     .Subscribe().AddTo(this.fadeObservation);
             };
         }

@@ -55,13 +55,13 @@ namespace Obtanix.Milero.Scenes.Main.UI
         {
             this.spotEntity = spotData;
 
-            var r = image.rectTransform.rect;
+            var rect = image.rectTransform.rect;
             // Half the rect size is requested because scale=2 doubles the returned pixels. A
             // 600x400 rect asks for 300x200 and receives 600x400.
-            int width = (int)(r.width / 2);
+            int width = (int)(rect.width / 2);
             int height = (int)(image.rectTransform.rect.height / 2);
-            var q = BuildQueryString(spotData, width, height);
-            this.StartCoroutine(this.Download(q));
+            var url = BuildQueryString(spotData, width, height);
+            this.StartCoroutine(this.Download(url));
         }
 
         private string BuildQueryString(SpotEntity spotData, int width, int height)

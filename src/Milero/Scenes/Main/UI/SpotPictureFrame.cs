@@ -52,19 +52,19 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
         private IObservable<Sprite> LoadPicture(SpotPictureEntity info)
         {
-            var th = Instantiate(this.thumbnailPrefab);
-            th.transform.SetParent(this.thumbnailParent, false);
-            th.Clicked += this.OnThumbnailClicked;
-            th.WatingIconVisible = true;
+            var thumbnail = Instantiate(this.thumbnailPrefab);
+            thumbnail.transform.SetParent(this.thumbnailParent, false);
+            thumbnail.Clicked += this.OnThumbnailClicked;
+            thumbnail.WatingIconVisible = true;
 
             // Where drops results whose thumbnail was destroyed, and DelayFrame applies the sprite
             // a frame later. The waiting icon is cleared on completion, not per item.
-            return ResourceManager.Instance.SpotPicture.Load(info).Where(_ => th != null)
+            return ResourceManager.Instance.SpotPicture.Load(info).Where(_ => thumbnail != null)
                 .DelayFrame(1)
                 .Do(x =>
                 {
-                    th.SetSprite(x, info.RoadSectionId != 17 ? string.Empty : "Example Photo Co.");
-                }, () => th.WatingIconVisible = false);
+                    thumbnail.SetSprite(x, info.RoadSectionId != 17 ? string.Empty : "Example Photo Co.");
+                }, () => thumbnail.WatingIconVisible = false);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
 
         private void OnUpdateIconVisibles()
         {
-            var iconVisible = UserSettings.Instance.ActivateSpot.Get()
+            var spotsActivated = UserSettings.Instance.ActivateSpot.Get()
                 ;
 
             foreach (var icon in this.SpotIcons)
@@ -59,7 +59,7 @@ namespace Obtanix.Milero.Scenes.Main.UI
                 var visible = false;
                 // Hidden when the user setting is off, the spot is inactive, or the anchor is
                 // behind the camera (negative viewport z).
-                if (iconVisible && icon.Spot.IsActive)
+                if (spotsActivated && icon.Spot.IsActive)
                 {
                     var pos = this.WorldEventCamera.WorldToViewportPoint(this.GetIconPosition(icon));
                     visible = pos.z >= 0.0f;

@@ -24,19 +24,19 @@ namespace Obtanix.Milero.Scenes.Main.UI.Settings
 
 		private void Start()
 		{
-			UserSettings instance = Singleton<UserSettings>.Instance;
-			compassOffsetAngleRow.Value = instance.CompassOffsetAngle.Get();
-			screenSleepEnabledToggle.isOn = instance.ScreenSleepEnabled.Get();
+			UserSettings settings = UserSettings.Instance;
+			compassOffsetAngleRow.Value = settings.CompassOffsetAngle.Get();
+			screenSleepEnabledToggle.isOn = settings.ScreenSleepEnabled.Get();
 		}
 
 		private void OnOkButtonClicked()
 		{
-			UserSettings instance = Singleton<UserSettings>.Instance;
+			UserSettings settings = UserSettings.Instance;
 			// Both view distances are reset to 50 on every OK, whatever they were before.
-			instance.View2DDistance.Set(50);
-			instance.View3DDistance.Set(50);
-			instance.CompassOffsetAngle.Set(compassOffsetAngleRow.Value);
-			instance.ScreenSleepEnabled.Set(screenSleepEnabledToggle.isOn);
+			settings.View2DDistance.Set(50);
+			settings.View3DDistance.Set(50);
+			settings.CompassOffsetAngle.Set(compassOffsetAngleRow.Value);
+			settings.ScreenSleepEnabled.Set(screenSleepEnabledToggle.isOn);
 			Close();
 		}
 	}

@@ -110,8 +110,8 @@ namespace Obtanix.Milero.Scenes.Main.UI.Settings
 			input.onValueChanged.RemoveListener(OnInputValueChanged);
 			// The slider runs from 0 to 1. With min 0, max 100 and 0.374, this gives 37, and with
 			// a threshold of 5 that snaps down to 35.
-			int value2 = Mathf.RoundToInt((float)minValue + (float)(maxValue - minValue) * value);
-			SetValue(value2 / threshold * threshold);
+			int roundedValue = Mathf.RoundToInt(minValue + (maxValue - minValue) * value);
+			SetValue(roundedValue / threshold * threshold);
 			ApplyValueToControls(true, alsoSlider: false);
 			input.onValueChanged.AddListener(OnInputValueChanged);
 		}
@@ -135,8 +135,7 @@ namespace Obtanix.Milero.Scenes.Main.UI.Settings
 			if (alsoSlider)
 			{
 				// If min equals max, this divides by zero.
-				float num = (float)(value - minValue) / (float)(maxValue - minValue);
-				slider.value = num;
+				slider.value = (float)(value - minValue) / (maxValue - minValue);
 			}
 		}
 	}
