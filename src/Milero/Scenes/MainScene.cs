@@ -53,7 +53,7 @@ namespace Obtanix.Milero.Scenes
 			{
 				this.player.Position = GpsInfo.GetWorldPosition( arg.SpotInfo.Latitude , arg.SpotInfo.Longitude );
 			}
-			SingletonBehaviour<PrefabPlacement.ObjectPlacementSystem>.Instance.Place();
+			PrefabPlacement.ObjectPlacementSystem.Instance.Place();
 
 			this.IsTrailMode = arg.IsTrailMode;
 			this.Loaded.OnNext( arg );

@@ -12,7 +12,7 @@ namespace Obtanix.Milero.Scenes.Main
     {
         private SpotContainer spotContainer
         {
-            get { return SingletonBehaviour<SpotContainer>.Instance; }
+            get { return SpotContainer.Instance; }
         }
 
         private int currentUpdateVisibleIndex;
@@ -27,7 +27,7 @@ namespace Obtanix.Milero.Scenes.Main
         {
             // A full pass runs whenever spots are redeployed or the scene loads.
             spotContainer.Deployed.Subscribe(_ => Refresh());
-            SingletonBehaviour<MainScene>.Instance.Loaded.Subscribe(arg => Refresh());
+            MainScene.Instance.Loaded.Subscribe(arg => Refresh());
         }
 
         private void LateUpdate()
@@ -65,17 +65,16 @@ namespace Obtanix.Milero.Scenes.Main
         private void UpdateSpotActive(Spot spot)
         {
             // Distance is measured to the road point nearest the spot, not to the spot itself.
-            var spotPositionOnRoad = SingletonBehaviour<RoutingAgent>.Instance.Route.GetClosestPoint(spot.WorldPosition);
+            var spotPositionOnRoad = RoutingAgent.Instance.Route.GetClosestPoint(spot.WorldPosition);
 
-            var d = Vector3.Distance(SingletonBehaviour<MainScene>.Instance.Player.Position, spotPositionOnRoad);
-            var newIsActive = d <= spotActivateDistance;
-            spot.IsActive = newIsActive;
+            var distance = Vector3.Distance(MainScene.Instance.Player.Position, spotPositionOnRoad);
+            spot.IsActive = distance <= spotActivateDistance;
 
             var spotObject = spotContainer.GetSpotObjectOrDefault(spot.Entity.SpotId);
             // Spots without a prefab have no object and are only flagged.
             if (spotObject != null)
             {
-                spotObject.SetActive(d <= spotObjectVisualizeDistance);
+                spotObject.SetActive(distance <= spotObjectVisualizeDistance);
             }
         }
     }

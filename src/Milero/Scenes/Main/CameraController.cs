@@ -17,7 +17,7 @@ namespace Obtanix.Milero.Scenes.Main
         private float maxFieldOfView = 50f;
         [SerializeField]
         private float minFieldOfView = 10f;
-        private float rotatorChangethreshold = 30f;
+        private float rotatorChangeThreshold = 30f;
 
         private Camera _camera;
         private ICameraRotator[] rotators;
@@ -160,9 +160,9 @@ namespace Obtanix.Milero.Scenes.Main
             {
                 if (item.IsBusy)
                 {
-                    foreach (var i in rotators.Except(new[] { item }))
+                    foreach (var other in rotators.Except(new[] { item }))
                     {
-                        i.Clear();
+                        other.Clear();
                     }
                     break;
                 }
@@ -172,7 +172,7 @@ namespace Obtanix.Milero.Scenes.Main
             {
                 // An inactive rotator takes over once its ignored rotation passes 30 degrees; the
                 // frame's rotation is then skipped.
-                if (rotator.TotalIgnoredEulerAngleMagnitude > rotatorChangethreshold)
+                if (rotator.TotalIgnoredEulerAngleMagnitude > rotatorChangeThreshold)
                 {
                     rotator.IsActive = true;
                     activeRotator.IsActive = false;

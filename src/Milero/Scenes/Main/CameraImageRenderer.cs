@@ -46,14 +46,14 @@ namespace Obtanix.Milero.Scenes.Main
 				Destroy( old );
 			}
 
-			var rt = new RenderTexture(
+			var renderTexture = new RenderTexture(
 				Mathf.RoundToInt( Screen.width * this.quality ) ,
 				Mathf.RoundToInt( Screen.height * this.quality ) ,
 				16 );
-			rt.antiAliasing = 8;
+			renderTexture.antiAliasing = 8;
 
-			CameraController.Instance.RenderTexture = rt;
-			this.image.texture = rt;
+			CameraController.Instance.RenderTexture = renderTexture;
+			this.image.texture = renderTexture;
 		}
 
 		private void OnApplicationPause( bool pauseStatus )

@@ -10,17 +10,17 @@ namespace Obtanix.Milero.Scenes.Main
     {
         public float In2DAreaDistance
         {
-            get { return Singleton<UserSettings>.Instance.View3DDistance.Get(); }
+            get { return UserSettings.Instance.View3DDistance.Get(); }
         }
 
         public float OutOfAreaDistance
         {
-            get { return In2DAreaDistance + Singleton<UserSettings>.Instance.View2DDistance.Get(); }
+            get { return In2DAreaDistance + UserSettings.Instance.View2DDistance.Get(); }
         }
 
         public float CurrentDistance
         {
-            get { return Vector3.Distance(GPS.CurrentWorldPosition, SingletonBehaviour<RoutingAgent>.Instance.CurrentClosestGpsPosition); }
+            get { return Vector3.Distance(GPS.CurrentWorldPosition, RoutingAgent.Instance.CurrentClosestGpsPosition); }
         }
     }
 }

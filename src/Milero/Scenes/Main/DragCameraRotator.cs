@@ -53,8 +53,8 @@ namespace Obtanix.Milero.Scenes.Main
 			{
 				// Drag y pitches and drag x yaws in the opposite direction, both scaled by
 				// mouseSense.
-				var rot = this.transform.eulerAngles + new Vector3( delta.y * this.mouseSense , -delta.x * this.mouseSense );
-				this.RequiredRotation = Quaternion.Euler( rot );
+				var euler = this.transform.eulerAngles + new Vector3( delta.y * this.mouseSense , -delta.x * this.mouseSense );
+				this.RequiredRotation = Quaternion.Euler( euler );
 			}
 			else
 			{

@@ -40,8 +40,7 @@ namespace Obtanix.Milero.Scenes.Main
 					this.totalIgnoredRotation *= deltaGyroRotation;
 					// Reported as the total angle of the combined rotation, so turning away and
 					// back gives a total near zero.
-					float total = Quaternion.Angle( Quaternion.identity , this.totalIgnoredRotation );
-					this.TotalIgnoredEulerAngleMagnitude = total;
+					this.TotalIgnoredEulerAngleMagnitude = Quaternion.Angle( Quaternion.identity , this.totalIgnoredRotation );
 				}
 
 				this.lastGyroRotation = rot;
@@ -99,7 +98,7 @@ namespace Obtanix.Milero.Scenes.Main
 
 				var currentRotation = Quaternion.AngleAxis( this.transform.eulerAngles.y , Vector3.up );
 				var heading = Input.compass.trueHeading;
-				var compassOffset = Singleton<UserSettings>.Instance.CompassOffsetAngle.Get();
+				var compassOffset = UserSettings.Instance.CompassOffsetAngle.Get();
 				var destRotation = Quaternion.AngleAxis( heading + compassOffset , Vector3.up );
 
 				// Yaw eases toward the compass heading plus the user offset at a rate of 2 per

@@ -28,12 +28,12 @@ namespace Obtanix.Milero.Scenes.Main
 		private void Start()
 		{
 			var dialogRect = GetComponent<RectTransform>().rect;
-			var vioRect = onlineMaps.GetComponent<RectTransform>();
+			var mapRect = onlineMaps.GetComponent<RectTransform>();
 
 			// Uses the shorter side so the map stays square and fits inside the dialog.
 			var size = dialogRect.width > dialogRect.height ? dialogRect.height : dialogRect.width;
 
-			vioRect.sizeDelta = new Vector2(size, size);
+			mapRect.sizeDelta = new Vector2(size, size);
 		}
 	}
 }

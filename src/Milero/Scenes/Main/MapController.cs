@@ -53,8 +53,8 @@ namespace Obtanix.Milero.Scenes.Main
         /// </summary>
         public Vector3 WorldToUIPosition(Vector3 worldPosition)
         {
-            Vector3 uiPosition = mapCameraController.Camera.WorldToScreenPoint(worldPosition);
-            return uiCamera.ScreenToWorldPoint(uiPosition);
+            Vector3 screenPosition = mapCameraController.Camera.WorldToScreenPoint(worldPosition);
+            return uiCamera.ScreenToWorldPoint(screenPosition);
         }
 
         public void ResetCameraPosition()
@@ -69,7 +69,7 @@ namespace Obtanix.Milero.Scenes.Main
 
             // The GPS icon follows the raw device location, and the virtual icon follows
             // GPS.CurrentWorldPosition.
-            SetLocationIconPosition(GpsInfo.GetWorldPosition(SingletonBehaviour<WalkableMobileGpsManager>.Instance.RealLocation), locationIcon.transform);
+            SetLocationIconPosition(GpsInfo.GetWorldPosition(WalkableMobileGpsManager.Instance.RealLocation), locationIcon.transform);
             SetLocationIconPosition(currentUserWorldPosition, virtualLocationIcon);
         }
 
@@ -94,9 +94,9 @@ namespace Obtanix.Milero.Scenes.Main
                 .OrderBy(x => x.localPosition.y)
                 .ForEach((x, i) =>
                 {
-                    var lp = x.localPosition;
-                    lp.y = i + 1;
-                    x.localPosition = lp;
+                    var localPosition = x.localPosition;
+                    localPosition.y = i + 1;
+                    x.localPosition = localPosition;
                 });
 
             AdjustBgImageTransform();
@@ -117,16 +117,16 @@ namespace Obtanix.Milero.Scenes.Main
 
             // The world-space size is converted into the image's local space first, so parent
             // scaling is not applied twice.
-            var sss = bgImage.rectTransform.InverseTransformVector(new Vector3(size.x, 0f, size.y));
-            bgImage.rectTransform.SetSize(new Vector2(sss.x, sss.y));
+            var localSize = bgImage.rectTransform.InverseTransformVector(new Vector3(size.x, 0f, size.y));
+            bgImage.rectTransform.SetSize(new Vector2(localSize.x, localSize.y));
         }
 
-        private void SetLocationIconPosition(Vector3 worldPosition, Transform tf)
+        private void SetLocationIconPosition(Vector3 worldPosition, Transform icon)
         {
             var uiPosition = WorldToUIPosition(worldPosition);
             // Keeps the icon's own depth, so only x and y follow the projected point.
-            uiPosition.z = tf.position.z;
-            tf.position = uiPosition;
+            uiPosition.z = icon.position.z;
+            icon.position = uiPosition;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Obtanix.Milero.Scenes.Main
         protected override void Awake()
         {
             base.Awake();
-            SingletonBehaviour<MainScene>.Instance.Loaded.Subscribe(OnLayerLoaded);
+            MainScene.Instance.Loaded.Subscribe(OnLayerLoaded);
         }
 
         private void OnLayerLoaded(MainSceneArgument args)

@@ -10,8 +10,8 @@ namespace Obtanix.Milero.Scenes.Main
     /// </summary>
     public class OutOfAreaPanel : MonoBehaviour
     {
-        private const string TextFormat1 = @"{0}まであと{1}kmと{2}mです。";
-        private const string TextFormat2 = @"{0}まであと{1}mです。";
+        private const string KiloMeterTextFormat = @"{0}まであと{1}kmと{2}mです。";
+        private const string MeterTextFormat = @"{0}まであと{1}mです。";
 
         [SerializeField]
         private GameObject root;
@@ -55,7 +55,7 @@ namespace Obtanix.Milero.Scenes.Main
 
         private void UpdateCore()
         {
-            var distance = Vector3.Distance(SingletonBehaviour<MainScene>.Instance.Player.Position, GPS.CurrentWorldPosition);
+            var distance = Vector3.Distance(MainScene.Instance.Player.Position, GPS.CurrentWorldPosition);
             // For example, 2345.6 m gives 2 km and 345 m; under 1000 m only the metre format is
             // used.
             var needKiloMeter = (int)distance / 1000;
@@ -64,25 +64,25 @@ namespace Obtanix.Milero.Scenes.Main
 
             if (needKiloMeter > 0)
             {
-                text.text = string.Format(TextFormat1, pointName, needKiloMeter, needMeter);
+                text.text = string.Format(KiloMeterTextFormat, pointName, needKiloMeter, needMeter);
             }
             else
             {
-                text.text = string.Format(TextFormat2, pointName, needMeter);
+                text.text = string.Format(MeterTextFormat, pointName, needMeter);
             }
         }
 
         private string GetClosestPointName()
         {
-            var section = SingletonBehaviour<RoadSectionManager>.Instance.CurrentSection;
+            var section = RoadSectionManager.Instance.CurrentSection;
             PostTown from = section.From;
             PostTown to = section.To;
 
-            var fromD = Vector3.Distance(GPS.CurrentWorldPosition, GpsInfo.GetWorldPosition(from.Location));
-            var toD = Vector3.Distance(GPS.CurrentWorldPosition, GpsInfo.GetWorldPosition(to.Location));
+            var fromDistance = Vector3.Distance(GPS.CurrentWorldPosition, GpsInfo.GetWorldPosition(from.Location));
+            var toDistance = Vector3.Distance(GPS.CurrentWorldPosition, GpsInfo.GetWorldPosition(to.Location));
 
             // When both distances are equal, the section's To town is named.
-            return fromD < toD ? from.Name : to.Name;
+            return fromDistance < toDistance ? from.Name : to.Name;
         }
     }
 }

@@ -15,14 +15,14 @@ namespace Obtanix.Milero.Scenes.Main
         /// <summary>
         /// Starts at 1, so until the first GPS change the player sits on the target.
         /// </summary>
-        private float t = 1f;
+        private float progress = 1f;
         private Vector3 lastGpsPosition;
 
         private Vector3? from;
 
-        private float f;
+        private float stepsSinceGpsChange;
 
-        private float p;
+        private float progressPerStep;
 
         public Vector3 Position
         {
@@ -46,7 +46,7 @@ namespace Obtanix.Milero.Scenes.Main
             if (traceGpsPosition)
             {
                 lastGpsPosition = GPS.CurrentWorldPosition;
-                Position = SingletonBehaviour<RoutingAgent>.Instance.CurrentPosition;
+                Position = RoutingAgent.Instance.CurrentPosition;
             }
 
             initialized = true;
@@ -54,10 +54,10 @@ namespace Obtanix.Milero.Scenes.Main
 
         private void FixedUpdate()
         {
-            FixedUpdateTest();
+            UpdatePosition();
         }
 
-        private void FixedUpdateTest()
+        private void UpdatePosition()
         {
             InitIfNeeded();
 
@@ -74,28 +74,27 @@ namespace Obtanix.Milero.Scenes.Main
                 if (currentGpsPosition != lastGpsPosition)
                 {
                     // The step comes from the count of fixed steps since the last change, so the
-                    // next ease spans about as many steps; 50 steps gives p = 0.02.
-                    p = 1f / f;
-                    t = 0f;
-                    f = 0f;
+                    // next ease spans about as many steps; 50 steps gives progressPerStep = 0.02.
+                    progressPerStep = 1f / stepsSinceGpsChange;
+                    progress = 0f;
+                    stepsSinceGpsChange = 0f;
 
                     from = Position;
                     lastGpsPosition = currentGpsPosition;
                 }
 
-                t += p;
+                progress += progressPerStep;
 
-                var aimPosition = SingletonBehaviour<RoutingAgent>.Instance.CurrentPosition;
-                // Lerp clamps t to 1, so once t passes 1 the player stays on the target.
-                Position = Vector3.Lerp(from.Value, aimPosition, t);
+                var aimPosition = RoutingAgent.Instance.CurrentPosition;
+                // Lerp clamps progress to 1, so once progress passes 1 the player stays on the target.
+                Position = Vector3.Lerp(from.Value, aimPosition, progress);
 
-                f += 1f;
+                stepsSinceGpsChange += 1f;
             }
             else
             {
                 // With GPS tracing off, only the height is corrected to the terrain.
-                var pos = SingletonBehaviour<TerrainManager>.Instance.GetPositionOnGround(Position);
-                Position = pos;
+                Position = TerrainManager.Instance.GetPositionOnGround(Position);
             }
         }
     }

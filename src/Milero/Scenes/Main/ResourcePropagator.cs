@@ -23,21 +23,21 @@ namespace Obtanix.Milero.Scenes.Main
         {
             // Terrain goes first because the route, map icons and spots below read ground heights
             // from it.
-            SingletonBehaviour<TerrainManager>.Instance.Initialize(resource.TerrainPrefab as GameObject);
+            TerrainManager.Instance.Initialize(resource.TerrainPrefab as GameObject);
 
             var route = (resource.RoutePrefab as GameObject).GetComponent<Route>();
             // A copy is attached, so the agent never parents or destroys the prefab itself.
-            SingletonBehaviour<RoutingAgent>.Instance.AttachRoute(Instantiate(route));
+            RoutingAgent.Instance.AttachRoute(Instantiate(route));
 
-            var mapAssetContainer = (SingletonBehaviour<CommonAssetPool>.Instance.MapPrefab as GameObject).GetComponent<MapAssetContainer>();
+            var mapAssetContainer = (CommonAssetPool.Instance.MapPrefab as GameObject).GetComponent<MapAssetContainer>();
             // The map comes from the common pool, not from the section, so each section gets a
             // fresh copy of the same map.
-            SingletonBehaviour<MapView>.Instance.AttachMapAssetContainer(Instantiate(mapAssetContainer));
+            MapView.Instance.AttachMapAssetContainer(Instantiate(mapAssetContainer));
 
-            SingletonBehaviour<SpotContainer>.Instance.Deploy(resource.SpotMap);
+            SpotContainer.Instance.Deploy(resource.SpotMap);
 
-            var placementMap = new PlacementObjectMap(resource.PrefabPlacement, SingletonBehaviour<CommonAssetPool>.Instance.ArchitectureLoader, ObjectPlacementSystem.Instance.transform);
-            SingletonBehaviour<ObjectPlacementSystem>.Instance.Initialize(placementMap);
+            var placementMap = new PlacementObjectMap(resource.PrefabPlacement, CommonAssetPool.Instance.ArchitectureLoader, ObjectPlacementSystem.Instance.transform);
+            ObjectPlacementSystem.Instance.Initialize(placementMap);
 
             PropagateDecorations(resource);
             PropagateTriggers(resource);
@@ -57,10 +57,9 @@ namespace Obtanix.Milero.Scenes.Main
                 Destroy(childTransform.gameObject);
             }
 
-            var gameObjects = resource.DecorationPrefabs.OfType<GameObject>().Select(x => Instantiate(x)).ToArray();
-            foreach (var go in gameObjects)
+            foreach (var decoration in resource.DecorationPrefabs.OfType<GameObject>().Select(x => Instantiate(x)).ToArray())
             {
-                go.transform.SetParent(decorationObjectContainer, false);
+                decoration.transform.SetParent(decorationObjectContainer, false);
             }
         }
 

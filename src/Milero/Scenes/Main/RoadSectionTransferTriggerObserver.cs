@@ -74,7 +74,7 @@ namespace Obtanix.Milero.Scenes.Main
         private void OnPlayerEnterToTrigger(RoadSectionTransferTrigger trigger)
         {
             // Entering a trigger for the section already loaded does nothing.
-            if (trigger.RoadSectionId == SingletonBehaviour<RoadSectionManager>.Instance.CurrentSection.Id)
+            if (trigger.RoadSectionId == RoadSectionManager.Instance.CurrentSection.Id)
             {
                 return;
             }
@@ -87,12 +87,12 @@ namespace Obtanix.Milero.Scenes.Main
             Debug.Log("begin load segument " + sectionId);
             // Order matters: stop unloading unused assets, clear, transfer, then propagate and
             // place, and only then restart unloading.
-            SingletonBehaviour<AppMain>.Instance
+            AppMain.Instance
                 .StopUnloadUnusedAssetRoutine()
                 .SelectMany(_ =>
                 {
-                    SingletonBehaviour<ResourcePropagator>.Instance.Clear();
-                    return SingletonBehaviour<RoadSectionManager>.Instance.Transfer(sectionId);
+                    ResourcePropagator.Instance.Clear();
+                    return RoadSectionManager.Instance.Transfer(sectionId);
                 })
                 .Catch<Unit, RoadSectionTransferException>(ex =>
                 {
@@ -106,10 +106,10 @@ namespace Obtanix.Milero.Scenes.Main
                 .DoOnError(ex => Debug.LogError(ex))
                 .Subscribe(_ =>
                 {
-                    SingletonBehaviour<ResourcePropagator>.Instance.Propagate(SingletonBehaviour<RoadSectionManager>.Instance.CurrentResource);
-                    SingletonBehaviour<PrefabPlacement.ObjectPlacementSystem>.Instance.Place();
+                    ResourcePropagator.Instance.Propagate(RoadSectionManager.Instance.CurrentResource);
+                    PrefabPlacement.ObjectPlacementSystem.Instance.Place();
 
-                    SingletonBehaviour<AppMain>.Instance.StartUnloadUnusedAssetRoutine();
+                    AppMain.Instance.StartUnloadUnusedAssetRoutine();
 
                     Debug.Log("end load segument " + sectionId);
                 });

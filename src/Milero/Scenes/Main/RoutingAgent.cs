@@ -54,7 +54,7 @@ namespace Obtanix.Milero.Scenes.Main
             CurrentClosestGpsPosition = Route.GetClosestPoint(GPS.CurrentWorldPosition);
 
             // adjust to ground
-            CurrentPosition = SingletonBehaviour<TerrainManager>.Instance.GetPositionOnGround(CurrentClosestGpsPosition);
+            CurrentPosition = TerrainManager.Instance.GetPositionOnGround(CurrentClosestGpsPosition);
         }
     }
 }

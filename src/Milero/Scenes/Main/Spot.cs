@@ -11,9 +11,9 @@ namespace Obtanix.Milero.Scenes.Main
     {
         private bool isActive;
 
-        public Spot(SpotEntity enitity, Vector3 worldPosition)
+        public Spot(SpotEntity entity, Vector3 worldPosition)
         {
-            this.Entity = enitity;
+            this.Entity = entity;
             this.WorldPosition = worldPosition;
         }
 

@@ -25,11 +25,11 @@ namespace Obtanix.Milero.Scenes.Main
 
         public GameObject GetSpotObjectOrDefault(int spotId)
         {
-            GameObject go;
+            GameObject spotObject;
 
-            if (spotObjectMap.TryGetValue(spotId, out go))
+            if (spotObjectMap.TryGetValue(spotId, out spotObject))
             {
-                return go;
+                return spotObject;
             }
 
             return null;
@@ -47,7 +47,7 @@ namespace Obtanix.Milero.Scenes.Main
                 var worldPosition = GpsInfo.GetWorldPosition(spotData.Latitude, spotData.Longitude);
                 // The height comes from the terrain, so the terrain must be initialised before
                 // this.
-                worldPosition = SingletonBehaviour<TerrainManager>.Instance.GetPositionOnGround(worldPosition);
+                worldPosition = TerrainManager.Instance.GetPositionOnGround(worldPosition);
 
                 var spotObject = CreateSpotObject(spotData, prefab, worldPosition);
 
@@ -78,11 +78,11 @@ namespace Obtanix.Milero.Scenes.Main
             }
 
             // Only yaw comes from ModelAngle, in degrees.
-            var rotation = Quaternion.Euler(0f, (float)spotData.ModelAngle, 0f);
-            var obj = (GameObject)Instantiate(prefab, worldPosition, rotation);
+            var rotation = Quaternion.Euler(0f, spotData.ModelAngle, 0f);
+            var spotObject = Instantiate(prefab, worldPosition, rotation);
             // Keeps the world position, so the ground height survives parenting.
-            obj.transform.SetParent(transform, true);
-            return obj;
+            spotObject.transform.SetParent(transform, true);
+            return spotObject;
         }
     }
 }

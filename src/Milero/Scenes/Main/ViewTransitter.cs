@@ -100,13 +100,12 @@ namespace Obtanix.Milero.Scenes.Main
         {
             // Hides every view first so only the target ends up visible; a missing id throws at
             // the lookup.
-            foreach (var vc in dictionary.Values)
+            foreach (var view in dictionary.Values)
             {
-                vc.Visible = false;
+                view.Visible = false;
             }
 
-            var current = dictionary[id];
-            current.Visible = true;
+            dictionary[id].Visible = true;
 
             // Completes at once because nothing here waits across frames.
             observer.OnNext(Unit.Default);

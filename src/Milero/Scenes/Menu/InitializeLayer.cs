@@ -98,7 +98,7 @@ namespace Obtanix.Milero.Scenes.Menu
                         // The GPS failure becomes false after the message box closes, so it ends
                         // the chain quietly instead of reaching the error handler.
                         const string message = "GPSの初期化に失敗しました。\nリトライしてください。";
-                        return SingletonBehaviour<Obtanix.Milero.UI.MessageBoxLauncher>.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Error, message, Obtanix.Milero.UI.MessageBoxSize.Middle, 28)
+                        return Obtanix.Milero.UI.MessageBoxLauncher.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Error, message, Obtanix.Milero.UI.MessageBoxSize.Middle, 28)
                             .Select(x => false);
                     })
                 ).Where(succeed => succeed)
@@ -109,7 +109,7 @@ namespace Obtanix.Milero.Scenes.Menu
                 }, ex =>
                 {
                     Debug.LogError(ex);
-                    SingletonBehaviour<Obtanix.Milero.UI.MessageBoxLauncher>.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Error, ex.Message, Obtanix.Milero.UI.MessageBoxSize.Middle, 28)
+                    Obtanix.Milero.UI.MessageBoxLauncher.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Error, ex.Message, Obtanix.Milero.UI.MessageBoxSize.Middle, 28)
                         .Subscribe();
                 });
         }
@@ -125,14 +125,14 @@ namespace Obtanix.Milero.Scenes.Menu
                     return Observable.Return(Unit.Default);
                 }
 
-                var sql = new NotificationGetSql("News");
+                var sql = new NotificationGetSql(NotificationIds.News);
                 return sql.Execute().WithProgressDialog("通信中").SelectMany(result =>
                 {
                     isNotificationShown = true;
                     if (result.Type == NotificationType.Show)
                     {
                         const string Url = "http://www.news-provider.example/apps/walker/web/contents/news";
-                        var dialog = SingletonBehaviour<Obtanix.UI.WebDialogLauncher>.Instance.Launch(Url);
+                        var dialog = Obtanix.UI.WebDialogLauncher.Instance.Launch(Url);
                         return dialog.Closed;
                     }
                     else
@@ -289,10 +289,10 @@ namespace Obtanix.Milero.Scenes.Menu
         /// </summary>
         IObservable<Unit> LoadResources(int roadSectionId, IProgress<ProgressContext<string>> progress)
         {
-            var messageDialog = SingletonBehaviour<Obtanix.Milero.UI.MessageBoxLauncher>.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Ok, "スマートフォンの画面を見ながらの\r\n歩行は、大変危険です。\r\n周辺の通行人や車、自転車等に十分\r\n注意して使用してください。", Color.red, Obtanix.Milero.UI.MessageBoxSize.Middle, 24);
-            var o1 = messageDialog.AsUnitObservable();
-            var o2 = LoadResourcesCore(roadSectionId, progress);
-            return Observable.WhenAll(o1, o2).AsUnitObservable();
+            var messageDialog = Obtanix.Milero.UI.MessageBoxLauncher.Instance.Open(Obtanix.Milero.UI.MessageBoxType.Ok, Messages.WalkingSmartPhoneWarning, Color.red, Obtanix.Milero.UI.MessageBoxSize.Middle, 24);
+            var dialogClosed = messageDialog.AsUnitObservable();
+            var loading = LoadResourcesCore(roadSectionId, progress);
+            return Observable.WhenAll(dialogClosed, loading).AsUnitObservable();
         }
 
         IObservable<Unit> LoadResourcesCore(int roadSectionId, IProgress<ProgressContext<string>> progress)
@@ -300,9 +300,9 @@ namespace Obtanix.Milero.Scenes.Menu
             // One progress slice per step: progs[0] for common resources, then progs[1] for the
             // road-section transfer, which starts only after the common load emits.
             var progs = progress.GetDividedProgress(2);
-            var commonResourceLoader = SingletonBehaviour<ResourceManager>.Instance.Common;
+            var commonResourceLoader = ResourceManager.Instance.Common;
             return commonResourceLoader.Load(progs[0])
-                .SelectMany(x => SingletonBehaviour<RoadSectionManager>.Instance.Transfer(roadSectionId, progs[1])
+                .SelectMany(x => RoadSectionManager.Instance.Transfer(roadSectionId, progs[1])
                         .Catch((RoadSectionTransferException ex) =>
                         {
                             Debug.LogError(ex);
