@@ -16,10 +16,6 @@ namespace Obtanix.Milero.Debugging
 		[SerializeField]
 		DebugManager oldDebug;
 
-		public DebugConsoleController()
-		{
-		}
-
 		/// <summary>
 		/// Wires the buttons once; each one toggles state, so a second press undoes the first.
 		/// </summary>

@@ -29,18 +29,18 @@ namespace Obtanix.Milero.Debugging
 			// The flag is persisted as 1 or 0 under "__cleanCache" so it outlives a restart; Save
 			// forces the write at once.
 			clearCacheToggle.isOn = PlayerPrefs.GetInt("__cleanCache", 0) == 1;
-			clearCacheToggle.onValueChanged.AddListener(val =>
+			clearCacheToggle.onValueChanged.AddListener(isOn =>
 			{
-				PlayerPrefs.SetInt("__cleanCache", val ? 1 : 0);
+				PlayerPrefs.SetInt("__cleanCache", isOn ? 1 : 0);
                 PlayerPrefs.Save();
             });
 
 			// Applied before the listener is added, so the GPS source is chosen even if the toggle
 			// never changes.
 			debugTransferController.Visible = moveWithButtonToggle.isOn;
-			moveWithButtonToggle.onValueChanged.AddListener(val =>
+			moveWithButtonToggle.onValueChanged.AddListener(isOn =>
 			{
-				debugTransferController.Visible = val;
+				debugTransferController.Visible = isOn;
 			});
 		}
 
@@ -67,9 +67,9 @@ namespace Obtanix.Milero.Debugging
 		{
 			// Reads through the GPS facade, so with EmptyGpsManager this shows the default
 			// Location.
-			Location loc = GPS.CurrentLocation;
-			LatitideText.text = "LAT:" + loc.Latitude.ToString("F6");
-			LongitudeText.text = "LON:" + loc.Longitude.ToString("F6");
+			Location location = GPS.CurrentLocation;
+			LatitideText.text = "LAT:" + location.Latitude.ToString("F6");
+			LongitudeText.text = "LON:" + location.Longitude.ToString("F6");
 
 			string fpsText = string.Format("FPS : {0}", AppMain.Instance.CurrentFps);
 			fpsText += string.Format("\nAverageFPS : {0}", AppMain.Instance.AverageFps);

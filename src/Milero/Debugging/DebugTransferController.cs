@@ -23,14 +23,10 @@ namespace Obtanix.Milero.Debugging
 		[SerializeField]
 		Slider speedSlider;
 
-		bool isMoveAutoFoward;
+		bool isMoveAutoForward;
 		bool isMoveAutoBack;
 		bool isMoveAutoLeft;
 		bool isMoveAutoRight;
-
-		public DebugTransferController()
-		{
-		}
 
 		public bool Visible
 		{
@@ -58,7 +54,7 @@ namespace Obtanix.Milero.Debugging
 
 		void Awake()
 		{
-			fowardButton.onClick.AddListener(() => { isMoveAutoFoward = !isMoveAutoFoward; });
+			fowardButton.onClick.AddListener(() => { isMoveAutoForward = !isMoveAutoForward; });
 			backButton.onClick.AddListener(() => { isMoveAutoBack = !isMoveAutoBack; });
 			leftButton.onClick.AddListener(() => { isMoveAutoLeft = !isMoveAutoLeft; });
 			rightButton.onClick.AddListener(() => { isMoveAutoRight = !isMoveAutoRight; });
@@ -67,7 +63,7 @@ namespace Obtanix.Milero.Debugging
 		void Update()
 		{
 			// Directions are independent toggles, so opposite ones held together cancel out.
-			if (isMoveAutoFoward) Move(Vector3.forward);
+			if (isMoveAutoForward) Move(Vector3.forward);
 			if (isMoveAutoBack) Move(Vector3.back);
 			if (isMoveAutoLeft) Move(Vector3.left);
 			if (isMoveAutoRight) Move(Vector3.right);

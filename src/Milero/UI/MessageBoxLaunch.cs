@@ -19,7 +19,7 @@ namespace Obtanix.Milero.UI
 		/// </summary>
 		public static IObservable<MessageBoxResult> ShowErrorMessageStream(Component owner, string message)
 		{
-			return SingletonBehaviour<MessageBoxLauncher>.Instance.Open(MessageBoxType.Error, message, MessageBoxSize.Middle, 28)
+			return MessageBoxLauncher.Instance.Open(MessageBoxType.Error, message, MessageBoxSize.Middle, 28)
 				.TakeUntilDestroy(owner);
 		}
 	}

@@ -12,7 +12,7 @@ namespace Obtanix.Milero.UI
 		{
 			return Observable.Defer(() =>
 			{
-				var dialog = SingletonBehaviour<MessageBoxLauncher>.Instance.OpenProgressDialog(message);
+				var dialog = MessageBoxLauncher.Instance.OpenProgressDialog(message);
 				return source.Finally(() => dialog.Close());
 			});
 		}

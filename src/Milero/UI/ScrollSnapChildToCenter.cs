@@ -98,7 +98,7 @@ namespace Obtanix.Milero.UI
 
 		public void OnEndDrag(PointerEventData data)
 		{
-			var delta = GetVectorLength(data.delta);
+			var delta = GetX(data.delta);
 			BeginSnap(delta);
 		}
 
@@ -117,15 +117,15 @@ namespace Obtanix.Milero.UI
 				// A positive delta (dragging right) looks for children with a lower x score, i.e.
 				// the one to the left.
 				var sign = -Mathf.Sign(lastDelta);
-				var point =
+				var neighbours =
 					GetScoredChildrenFromTarget(targetChild)
 					.Where(x => x.Score * sign > 0)
 					.OrderBy(x => Mathf.Abs(x.Score));
 				// At either end of the list no neighbour exists, so the current child stays the
 				// target.
-				if(point.Count() > 0)
+				if(neighbours.Count() > 0)
 				{
-					target = point.First().Transform;
+					target = neighbours.First().Transform;
 				}
 			}
 
@@ -162,37 +162,37 @@ namespace Obtanix.Milero.UI
 
 		ScoredChild[] GetScoredChildrenFromTarget(Transform target)
 		{
-			var score =
+			var scoredChildren =
 				Children.Select(t =>
 					{
-						var length = GetVectorLength(t.position);
-						var baseLength = GetVectorLength(target.position);
-						var point = new ScoredChild();
-						point.Transform = t;
+						var childX = GetX(t.position);
+						var targetX = GetX(target.position);
+						var scoredChild = new ScoredChild();
+						scoredChild.Transform = t;
 						// Score is the x distance from the base child; sign gives the side,
 						// magnitude the nearness.
-						point.Score = length - baseLength;
-						return point;
+						scoredChild.Score = childX - targetX;
+						return scoredChild;
 					}
 				);
 
-			return score.OrderBy(x => x.Score).ToArray();
+			return scoredChildren.OrderBy(x => x.Score).ToArray();
 		}
 
 		Transform GetClosestChildToCenter()
 		{
 			var sorted = Children.OrderBy(t =>
 				{
-					var length = GetVectorLength(t.position);
-					var result = length - GetVectorLength(scrollRect.transform.position);
-					return Mathf.Abs(result);
+					var childX = GetX(t.position);
+					var offset = childX - GetX(scrollRect.transform.position);
+					return Mathf.Abs(offset);
 				});
 
 			// Null when no child is active.
 			return sorted.FirstOrDefault();
 		}
 
-		float GetVectorLength(Vector2 vector)
+		float GetX(Vector2 vector)
 		{
 			// Only x is used, so snapping works for horizontal lists only.
 			return vector.x;

@@ -21,11 +21,11 @@ namespace Obtanix.Milero.AssetBundleScripts.Routing {
 
     public void Refresh() {
       _nodeGroups = null;
-      foreach (var x in NodeGroups) {
+      foreach (var nodeGroup in NodeGroups) {
         // Each group is refreshed even if an earlier one throws; errors are then reported once
         // through HasError.
         try {
-          x.Refresh();
+          nodeGroup.Refresh();
         }
         catch (System.InvalidOperationException) {
           // とりあえず抑制

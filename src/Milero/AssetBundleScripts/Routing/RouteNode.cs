@@ -59,8 +59,8 @@ namespace Obtanix.Milero.AssetBundleScripts.Routing {
     public void Refresh() {
       // Copied to an array because Disconnect removes entries from this dictionary during the
       // loop.
-      foreach (var item in connectedNodes.Values.ToArray()) {
-        item.Disconnect(this);
+      foreach (var node in connectedNodes.Values.ToArray()) {
+        node.Disconnect(this);
       }
       connectedNodes.Clear();
       route = null;
