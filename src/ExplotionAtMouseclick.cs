@@ -28,21 +28,21 @@ public class ExplotionAtMouseclick : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             // クリックした画面位置を取得する
-            Vector3 pos = Input.mousePosition;
+            Vector3 screenPosition = Input.mousePosition;
 
             // ScreenToWorldPoint reads z as the distance in front of the camera, so the click lies
             // on this object's plane.
-            pos.z = this.transform.position.z - Camera.main.transform.position.z;
+            screenPosition.z = transform.position.z - Camera.main.transform.position.z;
 
             // スクリーンポジションからワールドポジションに変換
-            Vector3 clickPosition = Camera.main.ScreenToWorldPoint(pos);
+            Vector3 clickPosition = Camera.main.ScreenToWorldPoint(screenPosition);
 
             // それぞれのリジッドボディに対してAddExplosionForceメソッドをコールすることで爆発力を与える
-            foreach (Rigidbody r in rigidbodies)
+            foreach (Rigidbody body in rigidbodies)
             {
                 // Bodies found at Start are the only ones pushed; those farther than radius from
                 // the point get no force.
-                r.AddExplosionForce(force, clickPosition, radius);
+                body.AddExplosionForce(force, clickPosition, radius);
             }
         }
     }

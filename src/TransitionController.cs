@@ -76,10 +76,10 @@ namespace Obtanix
 			// transition never runs or fails.
 			currentId = id;
 
-			var replace = effector != null ? effector : DefaultTransitEffector;
-			var begin = replace.Begin().Select(_ => new TransitionContext(TransitState.BeginEffect));
+			var activeEffector = effector != null ? effector : DefaultTransitEffector;
+			var begin = activeEffector.Begin().Select(_ => new TransitionContext(TransitState.BeginEffect));
 			var transition = transitter.Transition(id, dictionary, args).Select(_ => new TransitionContext(TransitState.Transitting));
-			var end = replace.End().Select(_ => new TransitionContext(TransitState.EndEffect));
+			var end = activeEffector.End().Select(_ => new TransitionContext(TransitState.EndEffect));
 			// Concat runs begin effect, transition and end effect in order, each only after the
 			// previous completes.
 			return Observable.Concat(begin, transition, end);

@@ -17,9 +17,9 @@ namespace Obtanix.FourierTest
         void Start()
         {
             // GetData fills samples × channels values, with the channels interleaved.
-            var tmp = new float[clip.samples * clip.channels];
-            clip.GetData(tmp, 0);
-            this.data = tmp;
+            var samples = new float[clip.samples * clip.channels];
+            clip.GetData(samples, 0);
+            this.data = samples;
         }
 
         void Update()
@@ -29,24 +29,24 @@ namespace Obtanix.FourierTest
                 Debug.Log("fft");
                 Debug.Log($"length = {this.data.Length}");
                 // The array is copied, so data is left as read from the clip.
-                var tmp = this.data.Select(x => x).ToArray();
-                tmp = ConvertSplit(tmp, 2048);
+                var converted = this.data.Select(x => x).ToArray();
+                converted = ConvertSplit(converted, 2048);
 
-                // The new clip is one channel at 44100 Hz, tmp.Length samples long, and streams
-                // from tmp through OnAudioRead.
-                var clip = AudioClip.Create(
+                // The new clip is one channel at 44100 Hz, converted.Length samples long, and
+                // streams from converted through OnAudioRead.
+                var convertedClip = AudioClip.Create(
                     "test",
-                    tmp.Length,
+                    converted.Length,
                     1,
                     44100,
                     false,
-                    (data) => OnAudioRead(tmp, data),
+                    (buffer) => OnAudioRead(converted, buffer),
                     OnAudioSetPosition
                     );
 
                 var audioSource = GetComponent<AudioSource>();
-                audioSource.clip = clip;
-                audioSource.PlayOneShot(clip);
+                audioSource.clip = convertedClip;
+                audioSource.PlayOneShot(convertedClip);
                 Debug.Log("fft completed");
             }
         }
@@ -61,35 +61,34 @@ namespace Obtanix.FourierTest
             var loopCount = data.Length / div;
             for (int i = 0; i < loopCount; i++)
             {
-                var tmp = new float[div];
+                var frame = new float[div];
                 var begin = i * div;
 
                 for (int j = 0; j < div; j++)
                 {
-                    tmp[j] = data[begin + j];
+                    frame[j] = data[begin + j];
                 }
 
                 // The window weight is 0 at index 0 and reaches 1 at i = (length+1)/2, for 2048
                 // near 1024.
-                tmp = HanningWindow(tmp);
+                frame = HanningWindow(frame);
 
                 // div has to be a power of two for the FFT.
-                tmp = FourierConverter.Convert(tmp);
-                aggregation.Add(tmp);
+                frame = FourierConverter.Convert(frame);
+                aggregation.Add(frame);
             }
             // aggregationに合成
             return aggregation.SelectMany(x => x).ToArray();
         }
 
         /// <summary>
-        /// position counts completed reads, so each read starts at position × buffer length in tmp.
+        /// position counts completed reads, so each read starts at position × buffer length in converted.
         /// </summary>
-        void OnAudioRead(float[] tmp, float[] data)
+        void OnAudioRead(float[] converted, float[] buffer)
         {
-            for (var i = 0; i < data.Length; i++)
+            for (var i = 0; i < buffer.Length; i++)
             {
-                var tmpValue = tmp[position * data.Length + i];
-                data[i] = tmpValue;
+                buffer[i] = converted[position * buffer.Length + i];
             }
 
             position++;
@@ -125,7 +124,7 @@ namespace Obtanix.FourierTest
     {
         public static float[] Convert(float[] array)
         {
-            var N = array.Length * 1;
+            var N = array.Length;
             // ar is the argument array itself, so the caller's frame is overwritten.
             float[] ar = array;
             float[] ai = new float[N];
@@ -151,10 +150,10 @@ namespace Obtanix.FourierTest
                 ai[i] = 0;
             }
 
-            var tmp = new float[N];
+            var imaginary = new float[N];
             // The inverse uses +theta into a fresh zeroed imaginary array. The result is scaled by
             // 1/100, not by 1/N.
-            FFT(N, theta, ref ar, ref tmp);
+            FFT(N, theta, ref ar, ref imaginary);
             for (int i = 0; i < N; i++)
             {
                 ar[i] = ar[i] / 100;

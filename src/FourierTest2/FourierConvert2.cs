@@ -16,9 +16,9 @@ namespace Obtanix.FourierTest2
 
         void Start()
         {
-            var tmp = new float[clip.samples * clip.channels];
-            clip.GetData(tmp, 0);
-            this.data = tmp;
+            var samples = new float[clip.samples * clip.channels];
+            clip.GetData(samples, 0);
+            this.data = samples;
         }
 
         void Update()
@@ -29,21 +29,21 @@ namespace Obtanix.FourierTest2
                 Debug.Log($"length = {this.data.Length}");
                 // ConvertSplit copies each frame before transforming it, so data itself is not
                 // changed.
-                var tmp = ConvertSplit(this.data, 4096);
+                var converted = ConvertSplit(this.data, 4096);
 
-                var clip = AudioClip.Create(
+                var convertedClip = AudioClip.Create(
                     "test",
-                    tmp.Length,
+                    converted.Length,
                     1,
                     44100,
                     false,
-                    (data) => OnAudioRead(tmp, data),
+                    (buffer) => OnAudioRead(converted, buffer),
                     OnAudioSetPosition
                     );
 
                 var audioSource = GetComponent<AudioSource>();
-                audioSource.clip = clip;
-                audioSource.PlayOneShot(clip);
+                audioSource.clip = convertedClip;
+                audioSource.PlayOneShot(convertedClip);
                 Debug.Log("fft completed");
             }
         }
@@ -54,29 +54,28 @@ namespace Obtanix.FourierTest2
             var loopCount = data.Length / div;
             for (int i = 0; i < loopCount; i++)
             {
-                var tmp = new float[div];
+                var frame = new float[div];
                 var begin = i * div;
 
                 for (int j = 0; j < div; j++)
                 {
-                    tmp[j] = data[begin + j];
+                    frame[j] = data[begin + j];
                 }
 
-                tmp = HanningWindow(tmp);
+                frame = HanningWindow(frame);
 
-                tmp = FourierConverter.Convert(tmp);
-                aggregation.Add(tmp);
+                frame = FourierConverter.Convert(frame);
+                aggregation.Add(frame);
             }
             // aggregationに合成
             return aggregation.SelectMany(x => x).ToArray();
         }
 
-        void OnAudioRead(float[] tmp, float[] data)
+        void OnAudioRead(float[] converted, float[] buffer)
         {
-            for (var i = 0; i < data.Length; i++)
+            for (var i = 0; i < buffer.Length; i++)
             {
-                var tmpValue = tmp[position * data.Length + i];
-                data[i] = tmpValue;
+                buffer[i] = converted[position * buffer.Length + i];
             }
 
             position++;
@@ -110,7 +109,7 @@ namespace Obtanix.FourierTest2
         /// </summary>
         public static float[] Convert(float[] array)
         {
-            var N = array.Length * 1;
+            var N = array.Length;
             float[] ar = array;
             float[] ai = new float[N];
 
@@ -118,22 +117,22 @@ namespace Obtanix.FourierTest2
 
             // ar is the argument array, so the frame is overwritten here.
             FFT(N, theta, ref ar, ref ai);
-            var tmp = new float[N];
+            var magnitudes = new float[N];
             for (int i = 0; i < N; i++)
             {
-                tmp[i] = Mathf.Sqrt(ar[i] * ar[i] + ai[i] * ai[i]);
+                magnitudes[i] = Mathf.Sqrt(ar[i] * ar[i] + ai[i] * ai[i]);
             }
-            var tmp2 = new float[N];
-            // tmp2 starts at zero, so the magnitudes go in as purely real input.
-            FFT(N, -theta, ref tmp, ref tmp2);
+            var imaginary = new float[N];
+            // imaginary starts at zero, so the magnitudes go in as purely real input.
+            FFT(N, -theta, ref magnitudes, ref imaginary);
 
             for (int i = 0; i < N; i++)
             {
                 // With N = 4096 the factor is 2/4096, which is 1/2048.
-                tmp[i] *= (2.0f / N);
+                magnitudes[i] *= (2.0f / N);
             }
 
-            return tmp;
+            return magnitudes;
         }
 
         /// <summary>

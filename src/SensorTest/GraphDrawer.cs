@@ -11,14 +11,14 @@ namespace SensorTest
     {
         readonly int capacity;
         readonly Queue<float> values = new Queue<float>();
-        Material mat;
+        Material material;
         float interval = 0.5f;
         float xBegin = -70f;
 
         public GraphDrawer(int capacity, Test owner)
         {
             this.capacity = capacity;
-            this.mat = owner.lineMat;
+            this.material = owner.lineMat;
         }
 
         public void AddValue(float value)
@@ -40,8 +40,8 @@ namespace SensorTest
             GL.PushMatrix();
 
             // The material is shared by all drawers, so its colour is set before each SetPass.
-            this.mat.color = color;
-            this.mat.SetPass(0);
+            this.material.color = color;
+            this.material.SetPass(0);
 
             GL.Begin(GL.LINES);
 
@@ -56,11 +56,9 @@ namespace SensorTest
                 return new { pos, nextPos = next };
             }))
             {
-                var pos = item.pos;
                 // GL.LINES takes vertices in pairs, one segment per pair.
-                GL.Vertex3(pos.x + xBegin, 0, item.pos.y);
-                var nextPos = item.nextPos;
-                GL.Vertex3(nextPos.x + xBegin, 0, item.nextPos.y);
+                GL.Vertex3(item.pos.x + xBegin, 0, item.pos.y);
+                GL.Vertex3(item.nextPos.x + xBegin, 0, item.nextPos.y);
             }
 
             GL.End();

@@ -71,21 +71,21 @@ namespace SensorTest
 
             var value = 0f;
             var rotaValue = 0f;
-            var tmpAcc = parameter.Acceleration;
+            var acceleration = parameter.Acceleration;
             if (accelerationQueue.Count > 0)
             {
                 var last = accelerationQueue.Last();
                 // Acceleration magnitude is in g. 1.0 gives (1.0 - 0.9) × 12 = 1.2, and 0.93 gives
                 // 0.36, which falls below 0.5 and becomes 0.
-                value = Mathf.Clamp(tmpAcc.magnitude - 0.9f, 0f, float.PositiveInfinity) * 12f;
+                value = Mathf.Clamp(acceleration.magnitude - 0.9f, 0f, float.PositiveInfinity) * 12f;
                 if (value < 0.5f)
                     value = 0f;
                 // The even power 12 keeps this non-negative and damps off-axis changes: a dot of
                 // 0.9 gives about 0.28. A zero vector normalizes to zero, giving 0.
-                rotaValue = Mathf.Pow(Vector3.Dot(last.normalized, (tmpAcc - last).normalized), 12) * (tmpAcc - last).magnitude * 5f;
+                rotaValue = Mathf.Pow(Vector3.Dot(last.normalized, (acceleration - last).normalized), 12) * (acceleration - last).magnitude * 5f;
             }
 
-            accelerationQueue.Enqueue(tmpAcc);
+            accelerationQueue.Enqueue(acceleration);
             if (accelerationQueue.Count > 1)
             {
                 accelerationQueue.Dequeue();
@@ -101,29 +101,29 @@ namespace SensorTest
             SetHLength(parameter.HorizontalAccuracy);
             SetVLength(parameter.VerticalAccuracy);
 
-            var tmpStr = new StringBuilder();
-            tmpStr.AppendFormat("HorizontalAccuracy : {0}\n", parameter.HorizontalAccuracy);
-            tmpStr.AppendFormat("VerticalAccuracy : {0}\n", parameter.VerticalAccuracy);
-            tmpStr.AppendFormat("Acceleration : {0}\n", parameter.Acceleration);
-            tmpStr.AppendFormat("Acceleration Magnitude : {0}\n", parameter.Acceleration.magnitude);
-            tmpStr.AppendFormat("value : {0}\n", value);
+            var status = new StringBuilder();
+            status.AppendFormat("HorizontalAccuracy : {0}\n", parameter.HorizontalAccuracy);
+            status.AppendFormat("VerticalAccuracy : {0}\n", parameter.VerticalAccuracy);
+            status.AppendFormat("Acceleration : {0}\n", parameter.Acceleration);
+            status.AppendFormat("Acceleration Magnitude : {0}\n", parameter.Acceleration.magnitude);
+            status.AppendFormat("value : {0}\n", value);
             if (isStepped)
             {
-                tmpStr.Append("-----Stepped-----");
+                status.Append("-----Stepped-----");
                 isStepped = false;
             }
             if (sensor.IsWalking)
             {
-                tmpStr.Append("*****Walking*****");
+                status.Append("*****Walking*****");
             }
-            text.text = tmpStr.ToString();
+            text.text = status.ToString();
             graphDrawer.AddValue(value);
             rotaGraphDrawer.AddValue(rotaValue * 1.5f);
             // valueQueue is never empty here because value was just enqueued. With one entry, that
             // entry is the average.
-            var tmp = valueQueue.Skip(Mathf.Clamp(valueQueue.Count - 2, 0, int.MaxValue)).Average();
+            var recentAverage = valueQueue.Skip(Mathf.Clamp(valueQueue.Count - 2, 0, int.MaxValue)).Average();
             // Dividing by 0.5 doubles the product.
-            totalGraphDrawer.AddValue(rotaValue * tmp / 0.5f);
+            totalGraphDrawer.AddValue(rotaValue * recentAverage / 0.5f);
         }
 
         /// <summary>

@@ -38,13 +38,13 @@ namespace SensorTest
             // Slerpを使用して徐々に変化させるための記憶用
             float beforeSlerp = this.transform.eulerAngles.y;
             // Vector3型の物を作るのが面倒なんでこんな風に
-            Quaternion temp = Quaternion.AngleAxis(beforeSlerp, Vector3.up);
+            Quaternion currentYaw = Quaternion.AngleAxis(beforeSlerp, Vector3.up);
             // Each frame covers a fifth of the gap to the compass heading, e.g. 0° toward 90°
             // gives 18°; the smoothing speed therefore depends on frame rate.
-            Quaternion temp2 = Quaternion.AngleAxis(Input.compass.trueHeading, Vector3.up);
+            Quaternion compassYaw = Quaternion.AngleAxis(Input.compass.trueHeading, Vector3.up);
 
             // キューブの方位にコンパスの値を徐々に変化させて加算し、最後にジャイロの値を最終的に加算して足し合わせる
-            var yRotation = Quaternion.Slerp(temp, temp2, 0.2f).eulerAngles.y;
+            var yRotation = Quaternion.Slerp(currentYaw, compassYaw, 0.2f).eulerAngles.y;
 
             return Quaternion.Euler(gyroRotation.eulerAngles.x, yRotation, 0);
         }

@@ -72,10 +72,9 @@ namespace Obtanix.Web.Database {
 			public DbResponse[] ParseResult() {
 				if (!www.isDone) throw new InvalidOperationException();
 				var json = JsonMapper.ToObject(www.text.Trim());
-				var dbResults = Enumerable.Range(0, json.Count)
+				return Enumerable.Range(0, json.Count)
 					.Select(i => new DbResponse(json[i]))
 					.ToArray();
-				return dbResults;
 			}
 		}
 	}

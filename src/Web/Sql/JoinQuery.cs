@@ -3,9 +3,9 @@ namespace Obtanix.Web.Sql {
 	/// Join関連のクエリ
 	/// </summary>
 	public class JoinQuery : Query {
-		public JoinQuery(IQuery c, string table, string on) : this(c, "INNER", table, on) { }
+		public JoinQuery(IQuery prev, string table, string on) : this(prev, "INNER", table, on) { }
 
-		public JoinQuery(IQuery c, string type, string table, string on) : base(c) {
+		public JoinQuery(IQuery prev, string type, string table, string on) : base(prev) {
 			this.type = type;
 			this.table = table;
 			this.on = on;

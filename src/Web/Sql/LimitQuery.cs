@@ -1,6 +1,6 @@
 namespace Obtanix.Web.Sql {
 	public class LimitQuery : Query {
-		public LimitQuery(IQuery c, int start, int count) : base(c) {
+		public LimitQuery(IQuery prev, int start, int count) : base(prev) {
 			this.start = start;
 			this.count = count;
 		}

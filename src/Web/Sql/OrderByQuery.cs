@@ -7,13 +7,13 @@ namespace Obtanix.Web.Sql {
 	public class OrderByQuery : Query {
 		public OrderByQuery(Order order) : this(null, order) { }
 
-		public OrderByQuery(IQuery c, IEnumerable<KeyValuePair<string, string>> columnOrderPairs) : base(c) {
+		public OrderByQuery(IQuery prev, IEnumerable<KeyValuePair<string, string>> columnOrderPairs) : base(prev) {
 			//	参照元がnullならば、空のListが代入される
-			var pair = new List<KeyValuePair<string, string>>(columnOrderPairs ?? new KeyValuePair<string, string>[0]);
-			if (pair.Count == 0) return;
+			var pairs = new List<KeyValuePair<string, string>>(columnOrderPairs ?? new KeyValuePair<string, string>[0]);
+			if (pairs.Count == 0) return;
 			orderSetList = new List<string>();
-			foreach (var p in pair) {
-				orderSetList.Add(p.Key.ConcatWithSpace(p.Value));
+			foreach (var pair in pairs) {
+				orderSetList.Add(pair.Key.ConcatWithSpace(pair.Value));
 			}
 		}
 

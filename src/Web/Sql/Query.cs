@@ -18,8 +18,7 @@ namespace Obtanix.Web.Sql {
 		/// 文字列化する
 		/// </summary>
 		public override string ToString() {
-			var value = new[] { prev != null ? prev.ToString() : string.Empty, Value }.ConcatWithSeparator("\n");
-			return value;
+			return new[] { prev != null ? prev.ToString() : string.Empty, Value }.ConcatWithSeparator("\n");
 		}
 
 		public static implicit operator string(Query q) {
@@ -29,7 +28,7 @@ namespace Obtanix.Web.Sql {
 	}
 
 	public class FromQuery : Query {
-		public FromQuery(IQuery c, params string[] tables) : base(c) {
+		public FromQuery(IQuery prev, params string[] tables) : base(prev) {
 			if (tables == null || tables.Length == 0) throw new UnityException("テーブルを指定してください。");
 			tableList = new List<string>(tables);
 		}
@@ -45,7 +44,7 @@ namespace Obtanix.Web.Sql {
 
 
 	public class GroupByQuery : Query {
-		public GroupByQuery(IQuery c, params string[] groupKeys) : base(c) {
+		public GroupByQuery(IQuery prev, params string[] groupKeys) : base(prev) {
 			if (groupKeys.Length == 0) return;
 			this.groupKeys = groupKeys;
 		}

@@ -66,22 +66,22 @@ namespace Obtanix.Web.Sql {
 		/// <summary>
 		/// 内部結合選択
 		/// </summary>
-		public static JoinQuery InnerJoin(this IQuery c, string table, string leftKey, string rightKey) { return new JoinQuery(c, table, string.Format("{0} = {1}", leftKey, rightKey)); }
+		public static JoinQuery InnerJoin(this IQuery q, string table, string leftKey, string rightKey) { return new JoinQuery(q, table, string.Format("{0} = {1}", leftKey, rightKey)); }
 
 		/// <summary>
 		/// 外部結合選択
 		/// </summary>
-		public static JoinQuery LeftJoin(this IQuery c, string table, string leftKey, string rightKey) { return new JoinQuery(c, "LEFT", table, string.Format("{0} = {1}", leftKey, rightKey)); }
+		public static JoinQuery LeftJoin(this IQuery q, string table, string leftKey, string rightKey) { return new JoinQuery(q, "LEFT", table, string.Format("{0} = {1}", leftKey, rightKey)); }
 
 		/// <summary>
 		/// 内部結合選択
 		/// </summary>
-		public static JoinQuery InnerJoin(this IQuery c, string table, string predicate) { return new JoinQuery(c, table, predicate); }
+		public static JoinQuery InnerJoin(this IQuery q, string table, string predicate) { return new JoinQuery(q, table, predicate); }
 
 		/// <summary>
 		/// 外部結合選択
 		/// </summary>
-		public static JoinQuery LeftJoin(this IQuery c, string table, string predicate) { return new JoinQuery(c, "LEFT", table, predicate); }
+		public static JoinQuery LeftJoin(this IQuery q, string table, string predicate) { return new JoinQuery(q, "LEFT", table, predicate); }
 
 		/// <summary>
 		/// いくつ取る

@@ -5,7 +5,7 @@ namespace Obtanix.Web.Sql {
 	/// Where関連のクエリ
 	/// </summary>
 	public class WhereQuery : Query {
-		public WhereQuery(IQuery c, string predicate) : base(c) {
+		public WhereQuery(IQuery prev, string predicate) : base(prev) {
 			if (string.IsNullOrEmpty(predicate)) return;
 			this.predicate = predicate;
 		}
