@@ -15,7 +15,7 @@ namespace Obtanix.Milero
 			// Strictly wider than tall picks landscape; a square screen gets portrait.
 			bool isLandscape = (float)Screen.width / Screen.height > 1f;
 			// Throws if the chosen prefab lacks a component of type T.
-			return UnityEngine.Object.Instantiate<GameObject>((!isLandscape) ? portrait : landscape).GetComponent<T>();
+			return UnityEngine.Object.Instantiate(isLandscape ? landscape : portrait).GetComponent<T>();
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace Obtanix.Milero.PrefabPlacement
 			// Step size shrinks as a and b approach each other, so the range drifts rather than
 			// jumps; a of zero gives an infinite ratio.
 			float ratio = Mathf.Abs(b / a);
-			ratio = ((!(ratio > 1f)) ? ratio : (1f / ratio));
+			ratio = ratio > 1f ? 1f / ratio : ratio;
 			ratio = 1f - ratio;
 			float next = a + (b - a) * t * ratio;
 			if (count <= 1)

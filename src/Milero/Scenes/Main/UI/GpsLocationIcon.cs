@@ -21,9 +21,8 @@ namespace Obtanix.Milero.Scenes.Main.UI
 		{
 			UpdateHorizontalAccuracy();
 			timer += Time.deltaTime;
-			// Written as "not less than" so that a timer at or past the interval starts a new
-			// wave.
-			if (!(timer < waveInterval))
+			// A timer at or past the interval starts a new wave.
+			if (timer >= waveInterval)
 			{
 				timer = 0f;
 				wave.alpha = 1f;
